@@ -1,0 +1,9 @@
+using UnityEngine;
+using TMPro;
+
+/// <summary>
+/// Uses TutorialBase unchanged; TutorialHelper sets its timing.
+/// </summary>
+public class TutorialJumpDetails : TutorialBase
+{
+}
