@@ -64,16 +64,19 @@ namespace UnityEngine
         }
 
         // --- Script messages, found by name on any access level, inherited ones too.
-        static readonly Dictionary<(Type, string), MethodInfo[]> methodCache = new Dictionary<(Type, string), MethodInfo[]>();
+        static readonly Dictionary<(Type, string), (MethodInfo, Type)[]> methodCache = new Dictionary<(Type, string), (MethodInfo, Type)[]>();
 
-        static MethodInfo[] Methods(Type type, string name)
+        // Methods of that name with 0 or 1 parameter (with its type), most derived first.
+        static (MethodInfo, Type)[] Methods(Type type, string name)
         {
             if (methodCache.TryGetValue((type, name), out var found)) return found;
-            var list = new List<MethodInfo>();
+            var list = new List<(MethodInfo, Type)>();
             for (var t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
                 foreach (var m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (m.Name == name && !m.ContainsGenericParameters && m.GetParameters().Length <= 1)
-                        list.Add(m);
+                {
+                    var ps = m.GetParameters();
+                    if (m.Name == name && !m.ContainsGenericParameters && ps.Length <= 1) list.Add((m, ps.Length == 1 ? ps[0].ParameterType : null));
+                }
             return methodCache[(type, name)] = list.ToArray();
         }
 
@@ -82,16 +85,16 @@ namespace UnityEngine
         internal static bool Call(MonoBehaviour m, string name, object arg = null, bool withArg = false)
         {
             MethodInfo pick = null;
-            foreach (var mi in Methods(m.GetType(), name))
+            bool pickTakesArg = false;
+            foreach (var (mi, p) in Methods(m.GetType(), name))
             {
-                var ps = mi.GetParameters();
-                if (ps.Length == 1 && withArg && (arg == null ? !ps[0].ParameterType.IsValueType : ps[0].ParameterType.IsInstanceOfType(arg))) { pick = mi; break; }
-                if (ps.Length == 0 && pick == null) pick = mi;
+                if (p != null && withArg && (arg == null ? !p.IsValueType : p.IsInstanceOfType(arg))) { pick = mi; pickTakesArg = true; break; }
+                if (p == null && pick == null) pick = mi;
             }
             if (pick == null) return false;
             try
             {
-                var result = pick.Invoke(m, pick.GetParameters().Length == 1 ? new[] { arg } : null);
+                var result = pick.Invoke(m, pickTakesArg ? new[] { arg } : null);
                 if (result is IEnumerator routine) m.StartCoroutine(routine);
             }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
@@ -312,16 +315,15 @@ namespace UnityEngine
         static void Triggers()
         {
             var live = colliders.Where(c => c.enabled && !c.dying && Live(c.owner)).ToArray();
-            var boxes = live.Select(c => c.bounds).ToArray();
+            var lo = new Vector3[live.Length];
+            var hi = new Vector3[live.Length];
+            for (int i = 0; i < live.Length; i++) { var b = live[i].bounds; lo[i] = b.min; hi[i] = b.max; }
             var now = new HashSet<(Collider2D, Collider2D)>();
             var order = new List<(Collider2D, Collider2D)>();
             for (int i = 0; i < live.Length; i++)
                 for (int j = i + 1; j < live.Length; j++)
-                {
-                    Bounds a = boxes[i], b = boxes[j];
-                    if (a.min.x < b.max.x && a.max.x > b.min.x && a.min.y < b.max.y && a.max.y > b.min.y && !Related(live[i], live[j]))
+                    if (lo[i].x < hi[j].x && hi[i].x > lo[j].x && lo[i].y < hi[j].y && hi[i].y > lo[j].y && !Related(live[i], live[j]))
                     { now.Add((live[i], live[j])); order.Add((live[i], live[j])); }
-                }
             foreach (var pair in contacts) if (!now.Contains(pair)) Touch(pair, "OnTriggerExit2D");
             foreach (var pair in order) if (!contacts.Contains(pair)) Touch(pair, "OnTriggerEnter2D");
             contacts = now;
