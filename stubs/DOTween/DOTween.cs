@@ -83,6 +83,13 @@ namespace DG.Tweening
 			return tween;
 		}
 
+		internal static void KillAll()
+		{
+			foreach (Tween tween in running)
+				tween.killed = true;
+			running.Clear();
+		}
+
 		/// <summary>Advances every live tween that is not part of a sequence; called once a frame.</summary>
 		internal static void Step(float deltaTime, float unscaledDeltaTime)
 		{
@@ -112,12 +119,17 @@ namespace DG.Tweening
 		}
 	}
 
-	/// <summary>The hidden behaviour that drives the tweens from the frame loop.</summary>
+	/// <summary>The hidden behaviour that drives the tweens from the frame loop; the tweens end with it.</summary>
 	internal class DOTweenUpdater : MonoBehaviour
 	{
 		void Update()
 		{
 			DOTween.Step(Time.deltaTime, Time.unscaledDeltaTime);
+		}
+
+		void OnDestroy()
+		{
+			DOTween.KillAll();
 		}
 	}
 }

@@ -56,10 +56,21 @@ namespace HedgehogTeam.EasyTouch
 				instance = this;
 		}
 
+		/// <summary>The settings and any touch in progress go with the component (as they are its own in EasyTouch).</summary>
 		void OnDestroy()
 		{
-			if (instance == this)
-				instance = null;
+			if (instance != this)
+				return;
+			instance = null;
+			enabledInput = true;
+			autoSelect = true;
+			autoUpdatePickedObject = false;
+			pickableLayers = -1;
+			extraCameras.Clear();
+			hostBegin = hostDown = hostReleaseWhenDone = touchActive = false;
+			hostPicked = null;
+			hostPath.Clear();
+			current = null;
 		}
 
 		void Update()

@@ -109,5 +109,10 @@ namespace GoogleMobileAds.Api
 			foreach (Action action in due)
 				action();
 		}
+
+		void OnDestroy()
+		{
+			pending.Clear();
+		}
 	}
 }

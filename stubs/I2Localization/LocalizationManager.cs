@@ -85,7 +85,7 @@ namespace I2.Loc
 			Load();
 			if (languages.Count == 0)
 				return -1;
-			int i = IndexOf(languages, PlayerPrefs.GetString(LanguagePrefsKey, string.Empty));
+			int i = IndexOf(languages, PlayerPrefs.GetString(LanguagePrefsKey));
 			return i < 0 ? 0 : i;
 		}
 

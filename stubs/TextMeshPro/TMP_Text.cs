@@ -6,8 +6,13 @@ namespace TMPro
 {
 	/// <summary>
 	/// A label. Its size comes from the text without rich-text tags: each character is fontSize * 0.5
-	/// wide and each line fontSize high (world units at scale 1).
+	/// wide and each line fontSize high (world units at scale 1). Like TextMeshPro it has a
+	/// RectTransform and a MeshFilter whose mesh is the text's box, so its MeshRenderer's bounds are
+	/// the text's.
 	/// </summary>
+	[RequireComponent(typeof(RectTransform))]
+	[RequireComponent(typeof(MeshFilter))]
+	[RequireComponent(typeof(MeshRenderer))]
 	public class TMP_Text : MonoBehaviour
 	{
 		static readonly Regex RichTextTag = new Regex("<[^>]*>");
@@ -32,13 +37,21 @@ namespace TMPro
 		public float fontSize
 		{
 			get { return m_fontSize; }
-			set { m_fontSize = value; }
+			set
+			{
+				m_fontSize = value;
+				ForceMeshUpdate();
+			}
 		}
 
 		public string text
 		{
 			get { return m_text; }
-			set { m_text = value ?? string.Empty; }
+			set
+			{
+				m_text = value ?? string.Empty;
+				ForceMeshUpdate();
+			}
 		}
 
 		public float alpha
@@ -86,8 +99,21 @@ namespace TMPro
 			}
 		}
 
+		/// <summary>Makes the mesh the text's box, centred on the label.</summary>
 		public void ForceMeshUpdate()
 		{
+			MeshFilter filter = GetComponent<MeshFilter>();
+			if (filter == null)
+				return;
+			float x = renderedWidth / 2f, y = renderedHeight / 2f;
+			Mesh mesh = filter.mesh;
+			mesh.vertices = new[] { new Vector3(-x, -y, 0f), new Vector3(-x, y, 0f), new Vector3(x, y, 0f), new Vector3(x, -y, 0f) };
+			mesh.triangles = new[] { 0, 1, 2, 0, 2, 3 };
+		}
+
+		void Awake()
+		{
+			ForceMeshUpdate();
 		}
 
 		/// <summary>Lays out the given text as the label's text.</summary>
