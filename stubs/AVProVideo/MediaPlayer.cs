@@ -54,7 +54,6 @@ namespace RenderHeads.Media.AVProVideo
 
 	public enum ErrorCode
 	{
-		None,
 		LoadFailed
 	}
 

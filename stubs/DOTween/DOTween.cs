@@ -105,7 +105,7 @@ namespace DG.Tweening
 				try
 				{
 					tween.elapsed += tween.isIndependentUpdate ? unscaledDeltaTime : deltaTime;
-					tween.Goto(tween.elapsed);
+					tween.Goto((float)tween.elapsed);
 				}
 				catch (System.Exception e)
 				{

@@ -20,7 +20,7 @@ namespace DG.Tweening
 		internal bool isSequenced;
 		internal bool killed;
 		internal bool complete;
-		internal float elapsed;
+		internal double elapsed;
 		internal bool started;
 		int completedLoops;
 

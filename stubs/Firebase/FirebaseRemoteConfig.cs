@@ -35,7 +35,6 @@ namespace Firebase.RemoteConfig
 	public enum LastFetchStatus
 	{
 		Success,
-		Failure,
 		Pending
 	}
 
