@@ -58,7 +58,7 @@ public class AdManager : MonoBehaviour
 				adHelper = gameObject.AddComponent<AdMobAdHelper>();
 			} else {
 				//Activate AdMob for amazon store build
-				if(TTConfig.storeType == StoreType.AmazonStore) {
+				if(TTConfig.storeType == StoreType.Amazon) {
 					adHelper = gameObject.AddComponent<AdMobAdHelper>();
 				} else {
 					adHelper = gameObject.AddComponent<AdHelper>();

@@ -409,7 +409,7 @@ public class GameController : MonoBehaviour, IUserInputReceiver {
             return;
         }
         
-        if (gameOver || gsm.gameState != GameState.GameStatePlaying) {
+        if (gameOver || gsm.gameState != GameState.GameStateRunning) {
             return;
         }
 
@@ -450,7 +450,7 @@ public class GameController : MonoBehaviour, IUserInputReceiver {
     #region Screen input logic
     
     public void PauseButtonPressed() {
-        if (!gameOver && gsm.gameState == GameState.GameStatePlaying && gsm.pauseAllowed) {
+        if (!gameOver && gsm.gameState == GameState.GameStateRunning && gsm.pauseAllowed) {
             InternalPause();
             UIController.shared.popUpManager.ShowPausePopUp(result => {
                 InternalResume();

@@ -19,7 +19,7 @@ public class GameEntryLayer : MonoBehaviour
         gameObject.SetActive(false);
     }
 
-    public void StartGameEntryAnim(RenleDex.Player player , GameController aGameController)
+    public void StartGameEntryAnim(Player player , GameController aGameController)
     {
         gameObject.SetActive(true);
         gameController = aGameController;

@@ -303,7 +303,7 @@ public class GameStateManager : MonoBehaviour
 		gameState = GameState.GameStateGameOver;
 		RecordTurboUse();
 		
-		if (reason == LevelLostReason.LevelLostReasonDeath)
+		if (reason == LevelLostReason.PlayerGotHit)
 		{
 			if (gameTime < 3)
 			{
@@ -565,7 +565,7 @@ public class GameStateManager : MonoBehaviour
 			achievementManager.DidCompleteAchievement(TTAch.ACH_FLASH);
 		}
 		
-		if (currentLevel.parentSet != null && currentLevel.parentSet.setType == TTSetType.TTSetTypeNormal)
+		if (currentLevel.parentSet != null && currentLevel.parentSet.setType == TTSetType.RegularSet)
 		{
 			if (response.highScore)
 			{

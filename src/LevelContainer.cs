@@ -30,23 +30,23 @@ public class LevelContainer : MonoBehaviour
 	{
 		allObjects.Add(ttObject);
 		
-		if (ttObject is RenleDex.PlatformObject)
+		if (ttObject is PlatformObject)
 		{
-			platforms.Add((RenleDex.PlatformObject)ttObject);
+			platforms.Add((PlatformObject)ttObject);
 		}
-		else if (ttObject is RenleDex.TTGameObject)
+		else if (ttObject is TTGameObject)
 		{
-			gameObjects.Add((RenleDex.TTGameObject)ttObject);
+			gameObjects.Add((TTGameObject)ttObject);
 		}
 		
 		if (ttObject.type == TTObjectType.Player)
 		{
-			player = (RenleDex.Player)ttObject;
+			player = (Player)ttObject;
 		}
 		
 		if (ttObject.type == TTObjectType.ExitDoor)
 		{
-			exitDoor = (RenleDex.ExitDoor)ttObject;
+			exitDoor = (ExitDoor)ttObject;
 		}
 		
 		if (ttObject.type == TTObjectType.Portal)
@@ -55,7 +55,7 @@ public class LevelContainer : MonoBehaviour
 		}
 	}
 	
-	public RenleDex.JumpToPosition CheckVerticalJump(RenleDex.PlatformPiece fromPiece, Vector2 fromPos, bool clockwiseDirection)
+	public RenleDex.JumpToPosition CheckVerticalJump(PlatformPiece fromPiece, Vector2 fromPos, bool clockwiseDirection)
 	{
 		// When no piece is found, the result has a null piece and jumpToX = float.MinValue, and
 		// jumpToY is left unset.
@@ -154,7 +154,7 @@ public class LevelContainer : MonoBehaviour
 		return best;
 	}
 	
-	public RenleDex.JumpToPosition CheckHorizontalJump(RenleDex.PlatformPiece fromPiece, Vector2 fromPos, bool clockwiseDirection)
+	public RenleDex.JumpToPosition CheckHorizontalJump(PlatformPiece fromPiece, Vector2 fromPos, bool clockwiseDirection)
 	{
 		var best = new RenleDex.JumpToPosition();
 		best.piece = null;
@@ -271,9 +271,9 @@ public class LevelContainer : MonoBehaviour
 		return result;
 	}
 	
-	public RenleDex.PlatformPiece CheckObjectFallHit(Vector3 startPos, Vector3 endPos, out double coord)
+	public PlatformPiece CheckObjectFallHit(Vector3 startPos, Vector3 endPos, out double coord)
 	{
-		foreach (RenleDex.PlatformObject platformObj in platforms)
+		foreach (PlatformObject platformObj in platforms)
 		{
 			var globalPos = platformObj.globalPos;
 			

@@ -209,7 +209,7 @@ public class LinkManager : MonoBehaviour
 
 			bool success = TTPluginHelper.Instance.ShowAlert(title, SL.APPIRATER_MESSAGE, SL.APPIRATER_YES,
 				SL.APPIRATER_LATER, SL.APPIRATER_NO, (TTPluginHelper.UserPromptResponse response) => {
-					if (response == TTPluginHelper.UserPromptResponse.Affirmative)
+					if (response == TTPluginHelper.UserPromptResponse.Accept)
 					{
 						OpenRateUsLink();
 					}

@@ -69,7 +69,7 @@ public class PausePopUp : TTPopUp {
 		bestScoreLabel.text = gameData.ScoreForLevel(level, gameMode).ToString();
 		
 		
-		if (level.parentSet.setType == TTSetType.kMain) {
+		if (level.parentSet.setType == TTSetType.RegularSet) {
 			levelLabel.text = level.parentSet.shortDisplayName + " - " + (level.levelIndex+1);
 		}
 		else {

@@ -14,7 +14,7 @@ public class StoreIntegrations : MonoBehaviour {
 				break;
 			case StoreType.GooglePlay:
 				break;
-			case StoreType.iOS:
+			case StoreType.Apple:
 				break;
 		}
     }

@@ -123,7 +123,7 @@ namespace RenleDex
       scoreTypeLabel.text = string.Format("{0} ({1}) : ", SL.GAME_END_CHEESE, data.numCheese.ToString());
       scoreLabel.text = "0";
 
-      if (endedLevel.parentSet.setType == TTSet.SetType.CASUAL)
+      if (endedLevel.parentSet.setType == TTSetType.RegularSet)
       {
           levelNumberLabel.text = string.Format("{0} {1} - {2}", SL.GAME_LEVEL, endedLevel.parentSet.shortDisplayName, (endedLevel.levelIndex + 1).ToString());
       }
