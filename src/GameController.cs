@@ -943,7 +943,7 @@ public class GameController : MonoBehaviour, IUserInputReceiver {
                         if (maybeTreadmill.type == TTObjectType.Treadmill) {
                             Treadmill treadmill = (Treadmill)maybeTreadmill;
                             if (movingObj.attachedPlatform == treadmill.attachedPlatform &&
-                                Mathf.Abs(movingObj.platformCoordinate - treadmill.platformCoordinate) < treadmill.length / 2.0f) {
+                                Mathf.Abs((float)(movingObj.platformCoordinate - treadmill.platformCoordinate)) < treadmill.length / 2.0f) {
                                 movingObj.GotOnTreadmill(treadmill);
                                 break;
                             }
@@ -954,7 +954,7 @@ public class GameController : MonoBehaviour, IUserInputReceiver {
                     if (movingObj.attachedPlatform == movingObj.treadmill.attachedPlatform) {
                         // Strict comparisons mean that at exactly half a length the object neither
                         // gets on nor gets off, so it keeps its current state.
-                        if (Mathf.Abs(movingObj.platformCoordinate - movingObj.treadmill.platformCoordinate) > movingObj.treadmill.length / 2.0f) {
+                        if (Mathf.Abs((float)(movingObj.platformCoordinate - movingObj.treadmill.platformCoordinate)) > movingObj.treadmill.length / 2.0f) {
                             movingObj.GotOffTreadmill(movingObj.treadmill);
                         }
                     } else {
