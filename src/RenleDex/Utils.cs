@@ -4,11 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 namespace RenleDex {
-	public class Utils{
-		public Utils() 
-        {
-		}
-
+	public static class Utils{
 		public static void PrintDictionary(IDictionary dictionary) 
 		{
 			Debug.Log("<<<<< Printing dictionary: " + dictionary.ToString());
@@ -187,6 +183,27 @@ namespace RenleDex {
             }
 		}
 
+		/// <summary>
+		/// Reads a point written as "{x, y}", e.g. "{12.5, -3}". Returns false and a zero point when the
+		/// text is not two numbers.
+		/// </summary>
+		public static bool TryParsePoint(string text, out Vector2 point)
+		{
+			point = Vector2.zero;
+			if (text == null) {
+				return false;
+			}
+			string[] parts = text.Trim().TrimStart('{').TrimEnd('}').Split(',');
+			float x, y;
+			var style = System.Globalization.NumberStyles.Float;
+			var culture = System.Globalization.CultureInfo.InvariantCulture;
+			if (parts.Length != 2 || !float.TryParse(parts[0], style, culture, out x) || !float.TryParse(parts[1], style, culture, out y)) {
+				return false;
+			}
+			point = new Vector2(x, y);
+			return true;
+		}
+
 		public static Color ColorFrom255Color(int r, int g, int b, int a) 
 		{
 			return new Color(r/255.0f, g/255.0f, b/255.0f, a/255.0f);
@@ -239,7 +256,7 @@ namespace RenleDex {
 		/// A trueChance of 0 or below never returns true. A chance of 1 or above almost always
 		/// does, since Range can return 1 itself.
 		/// </summary>
-		public static bool RandomBool(float trueChance)
+		public static bool RandomBool(float trueChance = 0.5f)
 		{
 			return UnityEngine.Random.Range(0f, 1f) < trueChance;
 		}
@@ -248,7 +265,7 @@ namespace RenleDex {
 		/// Includes inactive children only if GetComponentsInChildren's default does. Each renderer
 		/// keeps its RGB and only alpha changes.
 		/// </summary>
-		public static void RecursiveSetAlphaForSpriteAndLabels(GameObject go, float a)
+		public static void RecursiveSetAlphaForSpriteAndLabels(this GameObject go, float a)
 		{
 			if (go == null) {
                 return;
@@ -268,7 +285,7 @@ namespace RenleDex {
             }
 		}
 
-		public static void RecursiveSetColorForSpriteAndLabels(GameObject go, Color c)
+		public static void RecursiveSetColorForSpriteAndLabels(this GameObject go, Color c)
 		{
 			if (go == null) {
                 return;
