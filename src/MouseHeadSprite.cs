@@ -39,7 +39,7 @@ public class MouseHeadSprite : MonoBehaviour {
 		animator.EndAnimation();
 	}
 
-	public void PlayAnimation(TTAnimation animation, bool revertToRegular) {
+	public void PlayAnimation(TTAnimation animation, bool revertToRegular = false) {
 		animator.PlayAnimation(animation, false, revertToRegular, () => { player.HeadMoodAnimComplete();});
 		if (revertToRegular) {
 			animationToReverseForRegularMood = null;

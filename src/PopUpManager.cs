@@ -113,7 +113,7 @@ public class PopUpManager : MonoBehaviour
 		this.ShowPopUp(popup);		
 	}
 	
-	public void ShowConfirmationPopUp(string title, string text, System.Action<bool> buttonPressResponse, System.Action<int> endCallback)
+	public void ShowConfirmationPopUp(string title, string text, System.Action<bool> buttonPressResponse, System.Action<int> endCallback = null)
 	{
 		var newPopUpObj = Instantiate(this.confirmationPopUpPrefab);
 		var popup = newPopUpObj.GetComponent<ConfirmationPopUp>();

@@ -77,7 +77,7 @@ public class TTAnimator : MonoBehaviour
 	/// <summary>
 	/// Activate the animation after setting up animated frames and properties.
 	/// </summary>
-	public void PlayAnimation(TTAnimation anAnimation, bool aReverse, bool aReturnToOriginalFrame, Action anEndCallback, Action<int> aFrameCallback = null)
+	public void PlayAnimation(TTAnimation anAnimation, bool aReverse = false, bool aReturnToOriginalFrame = false, Action anEndCallback = null, Action<int> aFrameCallback = null)
 	{
 		animation = anAnimation;
 		playing = true;
