@@ -63,12 +63,12 @@ public class PlatformPiece {
     void CalculateValues() {
         if (pieceShape == TTPieceShape.TTStraight) {
             // A straight piece is assumed axis-aligned. Anything that is not exactly horizontal is
-            // treated as vertical.
+            // treated as vertical. It faces the outward side of the clockwise outline.
             horizontalExit = start.y == end.y;
             if (horizontalExit) {
-                facingDirection = start.x < end.x ? TTDirection.TTRight : TTDirection.TTLeft;
+                facingDirection = start.x < end.x ? TTDirection.TTUp : TTDirection.TTDown;
             } else {
-                facingDirection = start.y < end.y ? TTDirection.TTUp : TTDirection.TTDown;
+                facingDirection = start.y < end.y ? TTDirection.TTLeft : TTDirection.TTRight;
             }
             // Edges facing up or right are lit and the others shaded; the renderer picks its bevel
             // material from this.
