@@ -31,7 +31,7 @@ namespace Example
 			gc.gameEndLayer = EndLayer();
 			var crash = Add<HelmetCrashAnimation>("HelmetCrash");
 			crash.sr = crash.gameObject.AddComponent<SpriteRenderer>();
-			crash.animator = crash.gameObject.AddComponent<TTAnimator>();
+			crash.animator = Animator(crash.gameObject);
 			crash.animation = Anim(4);
 			gc.helmetCrashAnimation = crash.Off();
 			gc.puzzleModeTicTocSound = Clip("TicToc");
@@ -47,6 +47,15 @@ namespace Example
 			gc.summerResources = r[8];
 			gc.cheeseCollectedPrefab = Prefab("CheeseBite");
 			LevelObjects.Factory();
+		}
+
+		/// <summary>A frame animator on the object's sprite; it stops on the last frame unless looped.</summary>
+		public static TTAnimator Animator(GameObject go, bool looped = false)
+		{
+			var a = go.AddComponent<TTAnimator>();
+			a.spriteRenderer = go.GetComponent<SpriteRenderer>();
+			a.loopType = looped ? TTLoopType.Looped : TTLoopType.Accumulating;
+			return a;
 		}
 
 		public static TTAnimation Anim(int frames, float w = 1, float h = 1)

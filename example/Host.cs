@@ -151,6 +151,10 @@ namespace Example
 				+ " level=" + (ui.activeLevel != null ? (ui.activeLevel.levelIndex + 1).ToString() : "-")
 				+ " mode=" + ui.activeGameMode
 				+ " helmets=" + (ui.dataCenter.infiniteHelmets ? "inf" : ui.dataCenter.numHelmets.ToString());
+			var doors = UnityEngine.Object.FindObjectsOfType<LevelDoor>();
+			if (doors.Length > 0)
+				s += " doors=" + string.Join(",", doors.Select(d => d.lockRenderer.gameObject.activeSelf ? "L"
+					: (Array.IndexOf(d.levelCheeseSprites, d.cheeseRenderer.sprite) + 1).ToString()));
 			var game = GameController.Instance;
 			if (game != null && game.gsm != null)
 			{

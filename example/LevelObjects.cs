@@ -121,8 +121,7 @@ namespace Example
 			progress.gameObject.AddComponent<MeshRenderer>();
 			progress.circle = progress.gameObject.AddComponent<BuildCircleMesh>();
 			c.cheeseTime = progress;
-			c.ttAnimator = c.gameObject.AddComponent<TTAnimator>();
-			c.ttAnimator.spriteRenderer = c.GetComponent<SpriteRenderer>();
+			c.ttAnimator = GameScene.Animator(c.gameObject);
 			c.rotAnimation = GameScene.Anim(6, 0.4f, 0.3f);
 			c.timedCheeseRotSound = Clip("TimedCheeseRot");
 			return c.gameObject;
@@ -173,9 +172,7 @@ namespace Example
 		{
 			var p = Prefab<Portal>("Portal");
 			p.bounceObject = Spr("Portal", p.transform, 0.6f, 0.6f).At(0, 0.3f).gameObject;
-			p.ttAnimator = p.bounceObject.AddComponent<TTAnimator>();
-			p.ttAnimator.spriteRenderer = p.bounceObject.GetComponent<SpriteRenderer>();
-			p.ttAnimator.loopType = TTLoopType.Looped;
+			p.ttAnimator = GameScene.Animator(p.bounceObject, true);
 			p.redAnimation = GameScene.Anim(6, 0.6f, 0.6f);
 			p.greenAnimation = GameScene.Anim(6, 0.6f, 0.6f);
 			p.yellowAnimation = GameScene.Anim(6, 0.6f, 0.6f);
@@ -214,8 +211,7 @@ namespace Example
 			a.mainObject = p;
 			a.spriteParent = Obj("SpriteParent", a.transform);
 			a.sprite = Spr("Sprite", a.spriteParent.transform, 1.3f, 0.92f);
-			a.ttAnimator = a.sprite.gameObject.AddComponent<TTAnimator>();
-			a.ttAnimator.spriteRenderer = a.sprite;
+			a.ttAnimator = GameScene.Animator(a.sprite.gameObject);
 			a.jumpAnim = GameScene.Anim(4, 1.3f, 0.92f);
 			a.jumpWithHelmetAnim = GameScene.Anim(4, 1.3f, 0.92f);
 			a.catFightAnim = GameScene.Anim(12, 1.2f, 1.2f);
@@ -254,8 +250,7 @@ namespace Example
 			b.headCrashAnimator = head.gameObject.AddComponent<Animator>();
 			b.headCrashAnimator.enabled = false;
 			b.hairAnimator = hair.gameObject.AddComponent<Animator>();
-			b.blinkAnimator = blink.gameObject.AddComponent<TTAnimator>();
-			b.blinkAnimator.spriteRenderer = blink;
+			b.blinkAnimator = GameScene.Animator(blink.gameObject);
 			b.blinkAnimation = GameScene.Anim(3, 0.5f, 0.45f);
 			b.mouseStartBodySprite = Sprite(0.84f, 0.37f);
 			b.turboCloud = Obj("TurboCloud", b.transform).AddComponent<ParticleSystem>();
@@ -269,8 +264,7 @@ namespace Example
 			var mood = head.gameObject.AddComponent<MouseHeadSprite>();
 			mood.spriteRenderer = head;
 			mood.defaultFrame = head.sprite;
-			mood.animator = head.gameObject.AddComponent<TTAnimator>();
-			mood.animator.spriteRenderer = head;
+			mood.animator = GameScene.Animator(head.gameObject);
 			mood.mouseHeadMouthOpen = GameScene.Anim(4, 0.5f, 0.45f);
 			mood.mouseHeadEat = GameScene.Anim(6, 0.5f, 0.45f);
 			mood.mouseHeadHappy = GameScene.Anim(4, 0.5f, 0.45f);
@@ -285,8 +279,7 @@ namespace Example
 			p.jumpIndicator = indicator.Off();
 			var path = Prefab<JumpPathIndicator>("JumpPathIndicator");
 			path.spriteRenderer = path.gameObject.AddComponent<SpriteRenderer>();
-			path.animator = path.gameObject.AddComponent<TTAnimator>();
-			path.animator.spriteRenderer = path.spriteRenderer;
+			path.animator = GameScene.Animator(path.gameObject, true);
 			path.jumpPathAnimation = GameScene.Anim(8, 1, 1);
 			p.jumpPathIndicatorPrefab = path.gameObject;
 
