@@ -25,7 +25,7 @@ namespace Example
 			gc.gsm = Add<GameStateManager>("GameStateManager", t);
 			gc.collisionManager = Add<CollisionManager>("CollisionManager", t);
 			gc.gameEventManager = Add<GameEventManager>("GameEventManager", t);
-			gc.tutorialHelper = Tutorials(t);
+			gc.tutorialHelper = UnityEngine.Object.Instantiate(Prefabs.tutorials).GetComponent<TutorialHelper>();
 			gc.userInput = UserInput();
 			gc.entryLayer = EntryLayer();
 			gc.gameEndLayer = EndLayer();
@@ -45,8 +45,8 @@ namespace Example
 			gc.christmasResources = r[6];
 			gc.valentinesResources = r[7];
 			gc.summerResources = r[8];
-			gc.cheeseCollectedPrefab = Prefab("CheeseBite");
-			LevelObjects.Factory();
+			gc.cheeseCollectedPrefab = Prefabs.cheeseBite;
+			UnityEngine.Object.Instantiate(Prefabs.factory);
 		}
 
 		/// <summary>A frame animator on the object's sprite; it stops on the last frame unless looped.</summary>
@@ -63,9 +63,10 @@ namespace Example
 			return new TTAnimation { frames = Sprites(frames, w, h), frameTime = 1f / 24 };
 		}
 
-		static TutorialHelper Tutorials(Transform t)
+		/// <summary>The tutorial helper with its tutorial views.</summary>
+		public static GameObject TutorialsPrefab()
 		{
-			var h = Add<TutorialHelper>("TutorialHelper", t);
+			var h = Prefab<TutorialHelper>("TutorialHelper");
 			var start = Prefab<TutorialTapToStart>("TutorialTapToStart");
 			start.label1 = Label("Label1", start.transform);
 			start.label2 = Label("Label2", start.transform);
@@ -91,7 +92,7 @@ namespace Example
 			turbo.largeTurboButtonPrefab = Prefab<SpriteRenderer>("LargeTurboButton").gameObject;
 			turbo.largeTurboButtonPrefab.GetComponent<SpriteRenderer>().sprite = Sprite(4.8f, 4.8f);
 			h.tutorialTurboModePrefab = turbo.gameObject;
-			return h;
+			return h.gameObject;
 		}
 
 		static UserInput UserInput()
@@ -173,7 +174,7 @@ namespace Example
 			g.cheeseOff1 = Spr("CheeseOff1", c, 0.8f, 0.6f).At(-1, 1).gameObject;
 			g.cheeseOff2 = Spr("CheeseOff2", c, 0.8f, 0.6f).At(0, 1).gameObject;
 			g.cheeseOff3 = Spr("CheeseOff3", c, 0.8f, 0.6f).At(1, 1).gameObject;
-			g.cheeseEatenEffectPrefab = Prefab<ParticleSystem>("CheeseEatenEffect").gameObject;
+			g.cheeseEatenEffectPrefab = Prefabs.cheeseEatenEffect;
 			g.highScoreBadge = Spr("HighScoreBadge", c).At(2, 0.5f).Off().gameObject;
 			g.locHighScoreBadgeFirstLine = Label("Line1", g.highScoreBadge.transform);
 			g.locHighScoreBadgeSecondLine = Label("Line2", g.highScoreBadge.transform);

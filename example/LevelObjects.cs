@@ -5,14 +5,14 @@ using static Example.Make;
 namespace Example
 {
 	/// <summary>
-	/// The factory of the game scene and its templates, one a kind of level object, each with the
-	/// children, art, sounds and contact boxes its script uses.
+	/// The factory of the game scene (a template the scene holds a copy of) and its templates, one a
+	/// kind of level object, each with the children, art, sounds and contact boxes its script uses.
 	/// </summary>
 	public static class LevelObjects
 	{
-		public static TTGameObjectFactory Factory()
+		public static GameObject FactoryPrefab()
 		{
-			var f = Add<TTGameObjectFactory>("GameObjectFactory");
+			var f = Prefab<TTGameObjectFactory>("GameObjectFactory");
 			f.playerPrefab = Player();
 			f.cheesePrefab = Cheese<Cheese>("Cheese").gameObject;
 			f.movingCheesePrefab = Cheese<MovingCheese>("MovingCheese").gameObject;
@@ -54,7 +54,7 @@ namespace Example
 			f.mobilePlatformPrefab = Platform("MobilePlatform");
 			f.stickerPrefab = Sticker<Sticker>("Sticker");
 			f.attachableStickerPrefab = Sticker<AttachableSticker>("AttachableSticker");
-			return f;
+			return f.gameObject;
 		}
 
 		/// <summary>A template with its script, a sprite standing on the outline and a contact box of the sprite's size.</summary>

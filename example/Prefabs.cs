@@ -4,12 +4,12 @@ using static Example.Make;
 namespace Example
 {
 	/// <summary>
-	/// The templates the scenes share, made once at boot: the store layer, a level door, a set lock
-	/// and the art of each set (GameResources).
+	/// The templates the scenes use, made once at boot: the store layer, a level door, a set lock,
+	/// the art of each set (GameResources), the level objects' factory, the tutorials and effects.
 	/// </summary>
 	public static class Prefabs
 	{
-		public static GameObject storeLayer, levelDoor, setLock;
+		public static GameObject storeLayer, levelDoor, setLock, factory, tutorials, cheeseBite, cheeseEatenEffect;
 		/// <summary>Kitchen, living room, fitness room, garage, game room, Halloween, Christmas, Valentine, summer.</summary>
 		public static GameObject[] resources;
 
@@ -26,6 +26,10 @@ namespace Example
 				resources[i] = Resources(names[i], i >= 5);
 			resources[6].GetComponent<GameResources>().snowEffectPrefab = Prefab("Snow");
 			resources[7].GetComponent<GameResources>().rosePrefab = Prefab("Rose");
+			factory = LevelObjects.FactoryPrefab();
+			tutorials = GameScene.TutorialsPrefab();
+			cheeseBite = Prefab("CheeseBite");
+			cheeseEatenEffect = Prefab<ParticleSystem>("CheeseEatenEffect").gameObject;
 		}
 
 		static GameObject StoreLayerPrefab()
