@@ -17,11 +17,6 @@ public class PlatformObjectTests : GameTestSetup
 		return p;
 	}
 
-	static void Near(Vector2 expected, Vector2 actual)
-	{
-		Assert.True((expected - actual).magnitude < 1e-4f, expected + " != " + actual);
-	}
-
 	[Fact]
 	public void OutlineGivesPiecesCircumferenceAndPositions()
 	{
