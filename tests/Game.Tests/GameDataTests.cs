@@ -9,29 +9,40 @@ public class GameDataTests : GameTestSetup
 	static TTLevel Level(int set, int level) { return Set(set).GetLevelAtIndex(level); }
 
 	[Fact]
-	public void ProgressKeepsOnlyImprovementsAndSurvivesARestart()
+	public void LevelCompleteStoresOnlyImprovements()
+	{
+		Boot();
+		LevelCompletionResponse r = Data.RegisterLevelComplete(2, 9000, Level(1, 0), GameMode.Casual);
+		Assert.True(r.highScore && r.highNumCheese);
+		r = Data.RegisterLevelComplete(1, 12000, Level(1, 0), GameMode.Casual);
+		Assert.True(r.highScore && !r.highNumCheese);
+		r = Data.RegisterLevelComplete(3, 5000, Level(1, 0), GameMode.Casual);
+		Assert.True(!r.highScore && r.highNumCheese);
+
+		Assert.Equal(12000, Data.ScoreForLevel(Level(1, 0), GameMode.Casual));
+		Assert.Equal(3, Data.NumCheesesForLevel(Level(1, 0), GameMode.Casual));
+		Assert.Equal(0, Data.NumCheesesForLevel(Level(1, 0), GameMode.Puzzle));
+		Assert.Equal(3, Data.totalCheeseCount);
+	}
+
+	[Fact]
+	public void LocksPuzzleModeAndGoldenFinishSurviveARestart()
 	{
 		Boot();
 		Assert.False(Data.IsLevelLocked(Level(1, 0), GameMode.Casual));
 		Assert.True(Data.IsLevelLocked(Level(1, 1), GameMode.Casual));
 		Assert.True(Data.IsPuzzleModeLocked(Set(1)));
-
-		LevelCompletionResponse r = Data.RegisterLevelComplete(2, 9000, Level(1, 0), GameMode.Casual);
-		Assert.True(r.highScore && r.highNumCheese && !r.didUnlockPuzzleMode);
-		r = Data.RegisterLevelComplete(1, 12000, Level(1, 0), GameMode.Casual);
-		Assert.True(r.highScore && !r.highNumCheese);
-		r = Data.RegisterLevelComplete(3, 5000, Level(1, 0), GameMode.Casual);
-		Assert.True(!r.highScore && r.highNumCheese);
-		Data.RegisterLevelComplete(0, 100, Level(1, 1), GameMode.Casual);
-		Assert.True(Data.RegisterLevelComplete(0, 100, Level(1, 2), GameMode.Casual).didUnlockPuzzleMode);
-		Assert.False(Data.RegisterLevelComplete(1, 200, Level(1, 2), GameMode.Casual).didUnlockPuzzleMode);
+		for (int i = 0; i < 2; i++) {
+			Assert.False(Data.RegisterLevelComplete(3, 9000, Level(1, i), GameMode.Casual).didUnlockPuzzleMode);
+		}
+		Assert.True(Data.RegisterLevelComplete(1, 100, Level(1, 2), GameMode.Casual).didUnlockPuzzleMode);
+		Assert.False(Data.RegisterLevelComplete(2, 200, Level(1, 2), GameMode.Casual).didUnlockPuzzleMode);
 		Data.RegisterLevelComplete(3, 8000, Level(1, 0), GameMode.Puzzle);
 		Data.RegisterPuzzleGoldenFinishForLevel(Level(1, 0));
 
 		Restart();
-		Assert.Equal(12000, Data.ScoreForLevel(Level(1, 0), GameMode.Casual));
-		Assert.Equal(3, Data.NumCheesesForLevel(Level(1, 0), GameMode.Casual));
-		Assert.Equal(7, Data.totalCheeseCount);
+		Assert.Equal(9000, Data.ScoreForLevel(Level(1, 0), GameMode.Casual));
+		Assert.Equal(11, Data.totalCheeseCount);
 		Assert.False(Data.IsLevelLocked(Level(1, 2), GameMode.Casual));
 		Assert.False(Data.IsLevelLocked(Level(1, 1), GameMode.Puzzle));
 		Assert.True(Data.IsLevelLocked(Level(1, 2), GameMode.Puzzle));
