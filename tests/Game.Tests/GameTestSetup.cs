@@ -40,7 +40,7 @@ public abstract class GameTestSetup : IDisposable
 	/// </summary>
 	protected static UIController Boot()
 	{
-		TTDataCenter.isInstanceInitialized = false; // static: a new process starts without it
+		Game.Tests.Start.ResetGameStatics(); // as a new process starts
 		GameObject root = new GameObject("UIController");
 		root.SetActive(false);
 		UIController ui = root.AddComponent<UIController>();

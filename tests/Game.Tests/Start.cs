@@ -6,9 +6,6 @@ using System.Runtime.CompilerServices;
 using Example;
 using Xunit;
 
-// The engine's state is static: one test at a time.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace Game.Tests
 {
 	/// <summary>The start as a fresh process runs it, for each test.</summary>
@@ -30,22 +27,24 @@ namespace Game.Tests
 			return saveFolder;
 		}
 
-		static void ResetGameStatics()
+		/// <summary>The game's static fields as the assembly first holds them, before any test.</summary>
+		[ModuleInitializer]
+		internal static void SnapshotGameStatics()
 		{
-			if (firstValues == null)
+			firstValues = new Dictionary<FieldInfo, object>();
+			foreach (var type in typeof(UIController).Assembly.GetTypes())
 			{
-				firstValues = new Dictionary<FieldInfo, object>();
-				foreach (var type in typeof(UIController).Assembly.GetTypes())
-				{
-					if (type.ContainsGenericParameters)
-						continue;
-					RuntimeHelpers.RunClassConstructor(type.TypeHandle);
-					foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-						if (!f.IsLiteral && !f.IsInitOnly)
-							firstValues[f] = f.GetValue(null);
-				}
-				return;
+				if (type.ContainsGenericParameters)
+					continue;
+				RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+				foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+					if (!f.IsLiteral && !f.IsInitOnly)
+						firstValues[f] = f.GetValue(null);
 			}
+		}
+
+		public static void ResetGameStatics()
+		{
 			foreach (var kv in firstValues)
 				kv.Key.SetValue(null, kv.Value);
 		}
