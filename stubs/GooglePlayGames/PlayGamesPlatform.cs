@@ -7,7 +7,8 @@ namespace GooglePlayGames
 {
 	/// <summary>
 	/// Authenticate signs the local player in and answers true at once. ReportScore and
-	/// ReportProgress are recorded in ReportedScores / ReportedProgress and answered true.
+	/// ReportProgress are recorded in ReportedScores / ReportedProgress and answered true on the
+	/// next frame (as the service answers after the call has returned).
 	/// </summary>
 	public class PlayGamesPlatform
 	{
@@ -65,16 +66,47 @@ namespace GooglePlayGames
 		{
 			ReportedScores.Add(new KeyValuePair<string, long>(board, score));
 			Debug.Log("Google Play Games: score " + score + " reported to " + board);
-			if (callback != null)
-				callback(true);
+			Answer.NextFrame(callback);
 		}
 
 		public void ReportProgress(string achievementID, double progress, Action<bool> callback)
 		{
 			ReportedProgress.Add(new KeyValuePair<string, double>(achievementID, progress));
 			Debug.Log("Google Play Games: achievement " + achievementID + " at " + progress + "%");
-			if (callback != null)
+			Answer.NextFrame(callback);
+		}
+	}
+
+	/// <summary>Answers true to the callbacks on the next frame, from a hidden object that outlives scenes.</summary>
+	internal class Answer : MonoBehaviour
+	{
+		static Answer pump;
+		static readonly List<Action<bool>> pending = new List<Action<bool>>();
+
+		internal static void NextFrame(Action<bool> callback)
+		{
+			if (callback == null)
+				return;
+			if (pump == null)
+			{
+				var go = new GameObject("[PlayGames]");
+				DontDestroyOnLoad(go);
+				pump = go.AddComponent<Answer>();
+			}
+			pending.Add(callback);
+		}
+
+		void Update()
+		{
+			Action<bool>[] due = pending.ToArray();
+			pending.Clear();
+			foreach (Action<bool> callback in due)
 				callback(true);
+		}
+
+		void OnDestroy()
+		{
+			pending.Clear();
 		}
 	}
 }
