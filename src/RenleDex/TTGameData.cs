@@ -144,8 +144,7 @@ public class TTGameData
 	private const int kHasEntitlements = (1 << 1);
 
 	/// <summary>
-	/// These are cached totals over both modes. RegisterLevelComplete adjusts only
-	/// totalCheeseCount, so totalScore stays stale until UpdateTotalNumbers runs again.
+	/// These are cached totals over both modes; RegisterLevelComplete keeps them in step.
 	/// </summary>
 	public int totalCheeseCount = 0;
 	public int totalScore = 0;
@@ -503,6 +502,7 @@ public class TTGameData
 		int scoreValue = GetIntFromDict(levelDict, GDConstants.kGDScoreKey);
 		if (score > scoreValue)
 		{
+			totalScore += (score - scoreValue);
 			levelDict[GDConstants.kGDScoreKey] = score;
 			response.highScore = true;
 		}
