@@ -124,6 +124,19 @@ namespace Example
 			CommandHandlers.Execute(line);
 		}
 
+		/// <summary>A cloud message with the data KEY=VALUE ... (a value runs up to the next " KEY=") handed to the messaging stand-in.</summary>
+		public static void Message(string data)
+		{
+			var fields = new System.Collections.Generic.Dictionary<string, string>();
+			foreach (var word in System.Text.RegularExpressions.Regex.Split(data, @"\s+(?=\w+=)"))
+			{
+				int eq = word.IndexOf('=');
+				if (eq > 0)
+					fields[word.Substring(0, eq)] = word.Substring(eq + 1);
+			}
+			Firebase.Messaging.FirebaseMessaging.DeliverMessageForHost(fields, false);
+		}
+
 		public static void Quit()
 		{
 			EngineHost.Quit();
@@ -198,6 +211,7 @@ namespace Example
 				case "back": Back(); break;
 				case "wait": Wait(float.Parse(arg, CultureInfo.InvariantCulture)); break;
 				case "console": Console(arg); break;
+				case "message": Message(arg); break;
 				case "state": System.Console.WriteLine(State()); break;
 				case "quit": Quit(); return false;
 				default: System.Console.WriteLine("unknown command: " + line.Trim()); break;

@@ -172,6 +172,7 @@ namespace Example
 			Btn("MoreGamesButton", soon.rotationCenter.transform, soon, "MoreGamesButtonPressed").At(0, 0.8f);
 			Btn("FacebookButton", soon.rotationCenter.transform, soon, "FacebookButtonPressed", 0.6f, 0.6f).At(-0.5f, 0);
 			Btn("TwitterButton", soon.rotationCenter.transform, soon, "TwitterButtonPressed", 0.6f, 0.6f).At(0.5f, 0);
+			Btn("ShareButton", soon.rotationCenter.transform, null, "ShareButtonPressed", 0.6f, 0.6f).At(0, -0.8f).gameObject.AddComponent<ShareButton>();
 			s.comingSoonPage = soon;
 			s.emptyRightPage = Page<SetPage>("EmptyRightPage", t, false);
 			s.fromMainMenuFadeInFloor = Spr("EntryFloor", t, 9.6f, 2).At(0, -2.2f, -0.2f);
