@@ -28,7 +28,7 @@ namespace Game.Tests
 		public void ALevelPlayedCountsCheeseAndJumpsCompletesAtTheThresholdAndSubmitsTheScores()
 		{
 			var folder = Start.Boot();
-			Ach.achievementStore.SetCount(TTAch.kTTACheeseCountKey, 48);
+			Ach.achievementStore.SetCount(TTAch.kTTACheeseCountKey, 47);
 			Ach.GetInitialValues();
 			Clear();
 			Host.Tap("PlayButton");
@@ -52,7 +52,7 @@ namespace Game.Tests
 
 			Host.Quit();
 			Start.Boot(folder);
-			Assert.Equal(51, Ach.achievementStore.GetCount(TTAch.kTTACheeseCountKey));
+			Assert.Equal(50, Ach.achievementStore.GetCount(TTAch.kTTACheeseCountKey));
 			Assert.Equal(1, Ach.achievementStore.GetCount(TTAch.kTTAJumpCountKey));
 			Assert.Contains("leaderboards shown", Start.Output(() => Host.Tap("LeaderboardButton")));
 			Assert.Contains("achievements shown", Start.Output(() => Host.Tap("AchievementsButton")));
