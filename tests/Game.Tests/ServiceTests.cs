@@ -70,10 +70,19 @@ namespace Game.Tests
 			Assert.Contains("Firebase Analytics user property IAP = 2", log);
 		}
 
+		/// <summary>
+		/// Firebase answers its dependency check on a thread-pool thread, as on a device, and the game
+		/// polls for the answer each frame: frames until it has come (a free pool thread for it while
+		/// the test holds one).
+		/// </summary>
 		static void WaitForFirebase()
 		{
-			for (int i = 0; i < 600 && !UIController.canUseFirebase; i++)
+			System.Threading.ThreadPool.SetMinThreads(8, 8);
+			for (int i = 0; i < 3600 && !UIController.canUseFirebase; i++)
+			{
 				Host.Frames(1);
+				System.Threading.Thread.Yield();
+			}
 			Assert.True(UIController.canUseFirebase);
 		}
 
