@@ -339,15 +339,10 @@ public class TTDataCenter : MonoBehaviour
     {
         if (!infiniteHelmets)
         {
-            // Adds a helmet rather than removing one.
-            SetNumHelmets(numHelmets + 1);
+            SetNumHelmets(numHelmets - 1);
         }
 
-        LocalSaveManager.SetBool(GDConstants.kNoAdsKey, true);
-
         LocalSaveManager.Sync();
-
-        TTEventManager.NoAdsChanged();
     }
 
     public void SetNoAds(bool aNoAds)
