@@ -556,6 +556,7 @@ public class GameController : MonoBehaviour, IUserInputReceiver {
         UIController uiController = UIController.shared;
         TTDataCenter dataCenter = uiController.dataCenter;
         dataCenter.DidUseHelmet();
+        gsm.numHelmetsUsed++;
         uiController.analyticsManager.HelmetUsed(
             gsm.currentLevel.parentSet.setIndex, gsm.currentLevel.levelIndex, gsm.gameMode,
             gsm.numCheese, dataCenter.gameData.IsLevelFinished(gsm.currentLevel, gsm.gameMode),
@@ -705,9 +706,9 @@ public class GameController : MonoBehaviour, IUserInputReceiver {
         }
          
         // The flag presumably stays set, and this branch returns before the portal pass and the
-        // collision lock. disableEverythingButMovement then blocks all later logic. Invoke can be
-        // queued on more than one frame within the delay.
-        if (gsm.puzzleJumpsGameOverCountdownFinished) {
+        // collision lock. disableEverythingButMovement then blocks all later logic, so the loss
+        // is queued once.
+        if (gsm.puzzleJumpsGameOverCountdownFinished && !disableEverythingButMovement) {
             disableEverythingButMovement = true;
             Invoke("LevelLostFromPuzzleCountdownFinished", 1.0f);
             return;
