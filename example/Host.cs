@@ -129,7 +129,7 @@ namespace Example
 			EngineHost.Quit();
 		}
 
-		/// <summary>One line: scene, layers and pop-up, set, level, mode, game state, cheese, jumps, helmets, the player's platform and coordinate.</summary>
+		/// <summary>One line: scene, layers and pop-up, set, level, mode, helmets, sound or music when off, doors (cheese, L locked, G golden), game state, cheese, jumps (puzzle: left, shown, countdown), tutorial, the player's platform, coordinate and helmet.</summary>
 		public static string State()
 		{
 			var ui = UIController.shared;
@@ -150,22 +150,27 @@ namespace Example
 				+ " set=" + (ui.activeSet != null ? ui.activeSet.setIndex.ToString() : "-")
 				+ " level=" + (ui.activeLevel != null ? (ui.activeLevel.levelIndex + 1).ToString() : "-")
 				+ " mode=" + ui.activeGameMode
-				+ " helmets=" + (ui.dataCenter.infiniteHelmets ? "inf" : ui.dataCenter.numHelmets.ToString());
+				+ " helmets=" + (ui.dataCenter.infiniteHelmets ? "inf" : ui.dataCenter.numHelmets.ToString())
+				+ (ui.dataCenter.soundOn ? "" : " sound=off") + (ui.dataCenter.musicOn ? "" : " music=off");
 			var doors = UnityEngine.Object.FindObjectsOfType<LevelDoor>();
 			if (doors.Length > 0)
 				s += " doors=" + string.Join(",", doors.Select(d => d.lockRenderer.gameObject.activeSelf ? "L"
-					: (Array.IndexOf(d.levelCheeseSprites, d.cheeseRenderer.sprite) + 1).ToString()));
+					: (Array.IndexOf(d.levelCheeseSprites, d.cheeseRenderer.sprite) + 1) + (d.doorRenderer.sprite == d.puzzleDoorGold ? "G" : "")));
 			var game = GameController.Instance;
 			if (game != null && game.gsm != null)
 			{
 				var gsm = game.gsm;
 				s += " game=" + gsm.gameState + (game.gameOver ? "(over)" : "")
 					+ " cheese=" + gsm.numCheese + " jumps=" + gsm.numJumps
-					+ (gsm.gameMode == GameMode.Puzzle ? " jumpsLeft=" + gsm.puzzleJumpsLeft : "");
+					+ (gsm.gameMode == GameMode.Puzzle ? " jumpsLeft=" + gsm.puzzleJumpsLeft + " shown=" + game.userInput.jumpsLeftLabel.text
+						+ (gsm.puzzleJumpsGameOverCountdown >= 0 ? " countdown=" + gsm.puzzleJumpsGameOverCountdown.ToString("0.0", inv) : "") : "");
+				if (game.tutorialHelper.activeTutorial != null)
+					s += " tutorial=" + game.tutorialHelper.activeTutorial.name.Replace("(Clone)", "");
 				var player = game.levelContainer != null ? game.levelContainer.player : null;
 				if (player != null)
 					s += " player=" + (player.attachedPlatform != null ? player.attachedPlatform.identifier : "-") + ":"
-						+ player.platformCoordinate.ToString("0.00", inv) + (player.clockwiseDirection ? ">" : "<") + " " + player.attachmentState;
+						+ player.platformCoordinate.ToString("0.00", inv) + (player.clockwiseDirection ? ">" : "<") + " " + player.attachmentState
+						+ (player.hasHelmet ? " helmet" : "");
 			}
 			return s;
 		}
