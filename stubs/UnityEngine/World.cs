@@ -18,6 +18,7 @@ namespace UnityEngine
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         internal static readonly List<Collider2D> colliders = new List<Collider2D>();
         internal static readonly List<Camera> cameras = new List<Camera>();
+        internal static readonly List<Animator> animators = new List<Animator>();
         static readonly List<MonoBehaviour> pendingStart = new List<MonoBehaviour>();
         internal static readonly List<Invocation> invokes = new List<Invocation>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
@@ -42,7 +43,7 @@ namespace UnityEngine
         internal static void Clear()
         {
             foreach (var go in objects.ToArray()) if (go.transform.parent == null) DestroyGameObject(go);
-            objects.Clear(); behaviours.Clear(); colliders.Clear(); cameras.Clear(); pendingStart.Clear();
+            objects.Clear(); behaviours.Clear(); colliders.Clear(); cameras.Clear(); animators.Clear(); pendingStart.Clear();
             invokes.Clear(); coroutines.Clear(); pendingDestroy.Clear(); loads.Clear(); builders.Clear(); contacts.Clear();
             loaded.Clear();
             active = new SceneData();
@@ -56,6 +57,7 @@ namespace UnityEngine
             if (c is MonoBehaviour m) behaviours.Add(m);
             if (c is Collider2D col) colliders.Add(col);
             if (c is Camera cam) cameras.Add(cam);
+            if (c is Animator a) animators.Add(a);
         }
 
         internal static bool Live(GameObject go)
@@ -218,6 +220,7 @@ namespace UnityEngine
             }
             if (c is Collider2D col) colliders.Remove(col);
             if (c is Camera cam) cameras.Remove(cam);
+            if (c is Animator a) animators.Remove(a);
         }
 
         // --- Invoke on scaled time.
@@ -280,6 +283,7 @@ namespace UnityEngine
             Triggers();
 
             foreach (var m in behaviours.ToArray()) if (m.started && m.onEnabled && !m.dying) Call(m, "Update");
+            foreach (var a in animators.ToArray()) if (!a.destroyed) a.Advance(deltaTime);
 
             foreach (var inv in invokes.OrderBy(i => i.due).ToArray())
             {
