@@ -37,6 +37,7 @@ public class VerticalTrap : TTAttachableObject {
 	override protected void UpdateWithDelta(float deltaTime) {
 		if (timeToStartMovement > 0f) {
 			timeToStartMovement -= deltaTime;
+			return;
 		} 
 		
 		// Moves 1.4 units per second off the platform and reflects at startValue and endValue. For
