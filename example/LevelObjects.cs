@@ -1,3 +1,4 @@
+using System.Linq;
 using RenleDex;
 using UnityEngine;
 using static Example.Make;
@@ -80,28 +81,52 @@ namespace Example
 			return c;
 		}
 
+		/// <summary>
+		/// The cheese and its two contact boxes turn with the sprite about a point 0.4 inside the
+		/// outline, the middle of a plank 0.8 thick: the cheese box on this face, the other box just
+		/// off the far face, so a mouse walking under the plank flips the cheese over to its side.
+		/// </summary>
 		static GameObject FlipFlop()
 		{
 			var c = Prefab<FlipFlopCheese>("FlipFlopCheese");
-			c.flipFlopCheeseSprite = Spr("CheeseSprite", c.transform, 0.4f, 0.3f).At(0, 0.15f).gameObject;
-			c.flipFlopAnimator = c.gameObject.AddComponent<Animator>();
+			c.flipFlopCheeseSprite = Spr("CheeseSprite", c.transform, 0.4f, 0.3f).At(0, -0.4f).gameObject;
+			c.flipFlopAnimator = ClipAnimator(c.gameObject, "FlipFlop", 0.25f, (0.12f, "BecameEdible"), (0.25f, "FlipComplete"));
 			c.firstFrame = c.flipFlopCheeseSprite.GetComponent<SpriteRenderer>().sprite;
 			c.cleanFrame = Sprite(0.4f, 0.3f);
 			c.flipFlopCheeseFlipSound = Clip("FlipFlop");
-			var top = Obj("TopHit", c.transform).AddComponent<BoxCollider2D>();
-			top.size = new Vector2(0.4f, 0.15f);
-			top.transform.localPosition = new Vector3(0, 0.22f);
+			var top = Obj("TopHit", c.flipFlopCheeseSprite.transform).AddComponent<BoxCollider2D>();
+			top.size = new Vector2(0.4f, 0.23f);
+			top.transform.localPosition = new Vector3(0, 0.585f);
 			c.cheeseCollider = top.gameObject;
-			var bottom = Obj("BottomHit", c.transform).AddComponent<BoxCollider2D>();
-			bottom.size = new Vector2(0.4f, 0.15f);
-			bottom.transform.localPosition = new Vector3(0, 0.07f);
+			var bottom = Obj("BottomHit", c.flipFlopCheeseSprite.transform).AddComponent<BoxCollider2D>();
+			bottom.size = new Vector2(0.4f, 0.23f);
+			bottom.transform.localPosition = new Vector3(0, -0.585f);
 			return c.gameObject;
+		}
+
+		/// <summary>
+		/// A disabled animator whose controller plays one clip, on enabling or on the trigger, with
+		/// its events (a method of the object's scripts at a time).
+		/// </summary>
+		static Animator ClipAnimator(GameObject go, string trigger, float length, params (float time, string method)[] events)
+		{
+			var clip = new AnimationClip { length = length };
+			clip.events = events.Select(e => new AnimationEvent { time = e.time, functionName = e.method }).ToArray();
+			var controller = new RuntimeAnimatorController();
+			if (trigger == null)
+				controller.entryClip = clip;
+			else
+				controller.triggerClips[trigger] = clip;
+			var a = go.AddComponent<Animator>();
+			a.runtimeAnimatorController = controller;
+			a.enabled = false;
+			return a;
 		}
 
 		static GameObject Glass()
 		{
 			var c = Cheese<GlassCheese>("GlassCheese");
-			c.glassBreakAnimator = c.gameObject.AddComponent<Animator>();
+			c.glassBreakAnimator = ClipAnimator(c.gameObject, null, 0.4f, (0.4f, "ShatterGlassAnimationFinished"));
 			c.odorSpriteRenderer = Spr("Odor", c.transform, 0.4f, 0.3f).At(0, 0.4f);
 			c.odorAnimator = c.odorSpriteRenderer.gameObject.AddComponent<Animator>();
 			c.glowParticleEffect = Obj("Glow", c.transform, false);
@@ -161,8 +186,7 @@ namespace Example
 			var s = Hit<DirectionSwitch>("DirectionSwitch", 0.4f, 0.5f);
 			s.singleUseSpriteRenderer = Spr("SingleUse", s.transform, 0.5f, 0.5f).At(0, 0.25f);
 			s.singleUseImage = Spr("Bubble", s.singleUseSpriteRenderer.transform, 0.5f, 0.5f).gameObject;
-			s.bubblePopAnimator = s.singleUseImage.AddComponent<Animator>();
-			s.bubblePopAnimator.enabled = false;
+			s.bubblePopAnimator = ClipAnimator(s.gameObject, null, 0.3f, (0.3f, "BubblePopAnimationEnded"));
 			s.bubblePop = Clip("BubblePop");
 			s.meshRenderer = GameScene.Quad("Arrow", s.transform).GetComponent<MeshRenderer>();
 			return s.gameObject;
