@@ -185,8 +185,8 @@ namespace Example
 			Btn("ReplayButton", c, g, "ReloadButtonPressed", 0.8f, 0.8f).At(0, -1.8f);
 			Btn("NextButton", c, g, "NextLevelButtonPressed", 0.8f, 0.8f).At(1, -1.8f);
 			var special = Add<GameEndSpecialButtons>("SpecialButtons", c);
-			special.noAdsButton = Btn("NoAdsButton", special.transform, null, "NoAdsButtonPressed", 0.8f, 0.8f).gameObject.AddComponent<NoAdsButton>();
-			special.tshirtButton = Btn("TshirtButton", special.transform, null, "TshirtButtonPressed", 0.8f, 0.8f).gameObject.AddComponent<TshirtButton>();
+			special.noAdsButton = Btn("NoAdsButton", special.transform, null, "NoAdsButtonPressed", 0.8f, 0.8f).gameObject.AddComponent<NoAdsButton>().Off();
+			special.tshirtButton = Btn("TshirtButton", special.transform, null, "TshirtButtonPressed", 0.8f, 0.8f).gameObject.AddComponent<TshirtButton>().Off();
 			g.specialButtons = special;
 			g.specialAdBadge = Btn("SpecialAdBadge", c, null, "PressedButton", 0.8f, 0.8f).gameObject.AddComponent<SpecialAdBadge>().Off();
 			return g.Off();
