@@ -71,6 +71,23 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void FromASideTheJumpGoesSidewaysToTheFacingSide()
+		{
+			Start.Boot();
+			Enter(1, UI.setLevelData.GetSetAtIndex(1));
+			Host.Tap();
+			Host.Wait(1);
+			Host.Tap();
+			Assert.True(Until(() => Mouse.attachedPiece.facingDirection == TTDirection.TTRight, 1));
+			Host.Tap();
+			Host.Wait(0.1f);
+			Assert.Equal("pillar", Mouse.attachedPlatform.identifier);
+			Assert.Equal(TTDirection.TTLeft, Mouse.attachedPiece.facingDirection);
+			Assert.True(Mouse.clockwiseDirection);
+			Assert.True(Until(() => Game.gameOver, 2));
+		}
+
+		[Fact]
 		public void AFailedTapRetriesForItsTimeThenCountsAsAFailedJump()
 		{
 			Start.Boot();
