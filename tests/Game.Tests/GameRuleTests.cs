@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Linq;
 using Example;
 using Fabric.Internal.ThirdParty.MiniJSON;
 using RenleDex;
@@ -182,6 +183,29 @@ namespace Game.Tests
 			Assert.Same(Mouse.animationBody.electricShockFullAnim, Mouse.animationBody.ttAnimator.animation);
 			Host.Wait(0.6f);
 			Assert.Equal(3, ended);
+		}
+	
+
+		[Fact]
+		public void FailedJumpsInARowShowTheWrongJumpImageEveryFourthTimeOnTheKitchensSecondAndThirdLevelsEachTime()
+		{
+			InGame();
+			var gsm = Game.gsm;
+			var expected = new[] { JumpFailResponse.None, JumpFailResponse.None, JumpFailResponse.None, JumpFailResponse.Image, JumpFailResponse.None };
+			Assert.Equal(expected, expected.Select(e => gsm.PlayerJumpFailed()));
+			gsm.PlayerJumpFailed();
+			gsm.PlayerDidJump();
+			Assert.Equal(expected, expected.Select(e => gsm.PlayerJumpFailed()));
+
+			var ui = UIController.shared;
+			gsm.PlayerDidJump();
+			foreach (int level in new[] { 1, 2 })
+			{
+				ui.activeLevel = ui.activeSet.GetLevelAtIndex(level);
+				gsm.Init(Game.levelContainer);
+				Assert.Equal(JumpFailResponse.Image, gsm.PlayerJumpFailed());
+				Assert.Equal(JumpFailResponse.Image, gsm.PlayerJumpFailed());
+			}
 		}
 	}
 }
