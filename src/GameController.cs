@@ -556,6 +556,7 @@ public class GameController : MonoBehaviour, IUserInputReceiver {
         UIController uiController = UIController.shared;
         TTDataCenter dataCenter = uiController.dataCenter;
         dataCenter.DidUseHelmet();
+        uiController.wearingHelmet = true;
         gsm.numHelmetsUsed++;
         uiController.analyticsManager.HelmetUsed(
             gsm.currentLevel.parentSet.setIndex, gsm.currentLevel.levelIndex, gsm.gameMode,

@@ -52,6 +52,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AHelmetPutOnStaysOnWhenTheLevelReloads()
+		{
+			Start.Boot();
+			Kitchen.Finished(6);
+			Kitchen.Open();
+			Kitchen.Play(7);
+			Host.Tap("HelmetButton");
+			Host.Tap("ReloadButton");
+			Host.Wait(3);
+			Assert.True(GameController.Instance.levelContainer.player.hasHelmet);
+			Assert.Equal(0, Data.numHelmets);
+		}
+
+		[Fact]
 		public void LevelFifteenGivesThreeHelmetsOnce()
 		{
 			Start.Boot();
