@@ -16,16 +16,6 @@ namespace Game.Tests
 		static UIController UI { get { return UIController.shared; } }
 		static string PopUp { get { var p = UI.popUpManager.currentPopUp; return p != null ? p.gameObject.name : null; } }
 
-		static void ToLevel(int door)
-		{
-			Host.Tap("PlayButton");
-			Host.Wait(3);
-			Host.Tap("KitchenPage");
-			Host.Wait(2);
-			Host.Tap("LevelDoor", door);
-			Host.Wait(3);
-		}
-
 		/// <summary>Level 1 of the kitchen played to its end card with its three cheeses.</summary>
 		static void PlayLevelOne()
 		{
@@ -35,13 +25,6 @@ namespace Game.Tests
 			Host.Wait(6);
 		}
 
-		static void BuyApproved(string productId)
-		{
-			StandInStore.ApprovePurchasesForTests(true);
-			try { UI.purchaseManager.BuyProductID(productId); }
-			finally { StandInStore.ApprovePurchasesForTests(false); }
-		}
-
 		[Fact]
 		public void AnalyticsLogLevelStartsAndTheTutorialAndTheLocalFileIsWrittenOnPauseAndReadAtTheNextStart()
 		{
@@ -49,14 +32,14 @@ namespace Game.Tests
 			string boot = Start.Output(() => folder = Start.Boot());
 			string userId = Regex.Match(boot, "Crashlytics user identifier: (\\S+)").Groups[1].Value;
 			Assert.NotEmpty(userId);
-			string log = Start.Output(() => ToLevel(1));
+			string log = Start.Output(() => { Kitchen.Open(); Kitchen.Play(1); });
 			Assert.Contains("Firebase Analytics event tutorial_begin", log);
 			Assert.Contains("Firebase Analytics event NEW_LS_CASUAL {LEVEL=1001}", log);
 			PlayLevelOne();
 			log = Start.Output(() => { Host.Tap("ReplayButton"); Host.Wait(3); });
 			Assert.Contains("Firebase Analytics event REPEAT_LS_CASUAL {LEVEL=1001, SCORE=", log);
 			Assert.DoesNotContain("tutorial_begin", log);
-			BuyApproved(IAPS.kIAPHelmetSmall);
+			StoreTests.Approved(() => UI.purchaseManager.BuyProductID(IAPS.kIAPHelmetSmall));
 
 			EngineHost.Pause(true);
 			string xml = AnalyticsDataStore.Base64Decode(File.ReadAllText(Path.Combine(folder, "v2_playdata")));
@@ -66,7 +49,7 @@ namespace Game.Tests
 
 			boot = Start.Output(() => Start.Boot(folder));
 			Assert.Contains("Crashlytics user identifier: " + userId, boot);
-			log = Start.Output(() => BuyApproved(IAPS.kIAPHelmetSmall));
+			log = Start.Output(() => StoreTests.Approved(() => UI.purchaseManager.BuyProductID(IAPS.kIAPHelmetSmall)));
 			Assert.Contains("Firebase Analytics user property IAP = 2", log);
 		}
 
@@ -152,7 +135,8 @@ namespace Game.Tests
 			LocalSaveManager.SetInt(GDConstants.kLevelCompletesBeforeNextPopUp, 1);
 			Host.Quit();
 			Start.Boot(folder);
-			ToLevel(1);
+			Kitchen.Open();
+			Kitchen.Play(1);
 			string log = Start.Output(PlayLevelOne);
 			Assert.Contains("TTPluginClass.showAlert", log);
 			Assert.Equal(1f, Time.timeScale);
@@ -208,7 +192,8 @@ namespace Game.Tests
 			string boot = Start.Output(() => folder = Start.Boot());
 			Assert.Contains("TTPluginClass.GetLegacyPlist", boot);
 			Assert.Equal(TTUpdateFromLegacy.noFileFound, LocalSaveManager.GetString(TTUpdateFromLegacy.legacyUpdateStatusKey));
-			ToLevel(1);
+			Kitchen.Open();
+			Kitchen.Play(1);
 			PlayLevelOne();
 			Host.Tap("LevelsButton");
 			Host.Wait(3);
@@ -219,7 +204,7 @@ namespace Game.Tests
 			Host.Tap("OptionsButton");
 			Host.Wait(1);
 			Host.Tap("MusicButton");
-			BuyApproved(IAPS.kIAPHelmetMedium);
+			StoreTests.Approved(() => UI.purchaseManager.BuyProductID(IAPS.kIAPHelmetMedium));
 			Host.Quit();
 
 			boot = Start.Output(() => Start.Boot(folder));

@@ -18,7 +18,7 @@ namespace Game.Tests
 		static string Label(string item) { return Host.Find(item + "Buy").GetComponent<TTButtonModifierLoading>().buttonLabel.text; }
 		static bool Checked(string item) { return UnityEngine.Object.FindObjectsOfType<StoreItem>().First(i => i.name == item).checkMark.activeSelf; }
 
-		static void Approved(Action action)
+		internal static void Approved(Action action)
 		{
 			StandInStore.ApprovePurchasesForTests(true);
 			try { action(); }
