@@ -269,6 +269,7 @@ public class GameStateManager : MonoBehaviour
 	
 	public void NotePossiblePlayerStartTime()
 	{
+		this.playerStartTime = gameTime;
 	}
 	
 	public void SwitchToPausedState()

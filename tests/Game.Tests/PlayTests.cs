@@ -421,6 +421,23 @@ namespace Game.Tests
 			Assert.Equal(RenleDex.Scenes.LevelSelectScene, Scene);
 			Assert.False(Host.Find("LevelDoor", 4).GetComponent<LevelDoor>().lockRenderer.gameObject.activeSelf);
 		}
+
+		[Fact]
+		public void AnIdleStartCountsAgainstTheTimeOnlyPastItsFirstTwoSeconds()
+		{
+			Start.Boot();
+			Enter(2);
+			Host.Wait(8);
+			Host.Tap();
+			Host.Wait(1);
+			Host.Tap();
+			Assert.True(Until(() => Game.gameOver, 4));
+			float time = Gsm.gameTime - 2;
+			Assert.True(Until(() => Game.gameEndLayer.isActiveAndEnabled, 2));
+			var lines = CardLines(Game.gameEndLayer);
+			int timeScore = 250 + (int)((60 - time) / 50 * 1750);
+			Assert.Equal(SL.GAME_END_TIME + " (" + time.ToString("0.0") + ") : " + (10000 + timeScore), lines[2]);
+		}
 	
 
 		[Fact]
