@@ -145,6 +145,7 @@ namespace Game.Tests
 			Assert.Same(UI.russianFontAsset, UI.currentFontAsset);
 			Assert.Same(UI.russianFontAsset, Host.Find("ContactLabel").GetComponent<TMPro.TextMeshPro>().font);
 			Assert.Equal("Играть", play.text);
+			Assert.Equal("Связаться с нами", Host.Find("ContactLabel").GetComponent<TMPro.TextMeshPro>().text);
 
 			Host.Tap("ResetButton");
 			Host.Wait(1);
