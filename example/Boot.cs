@@ -95,8 +95,14 @@ namespace Example
 		static PopUpManager PopUps(Transform t)
 		{
 			var m = Add<PopUpManager>("PopUpManager", t);
-			m.puzzleModeLockedPopUpPrefab = Closable(PopUp<TTPopUp>("PuzzleModeLockedPopUp")).gameObject;
-			m.casualPuzzleInfoPopUpPrefab = Closable(PopUp<TTPopUp>("CasualPuzzleInfoPopUp")).gameObject;
+			var locked = Closable(PopUp<TTPopUp>("PuzzleModeLockedPopUp"));
+			Loc("Text", locked.mainBackground.transform, SL.LEVELS_PUZZLE_COMPLETE_CASUAL_term);
+			m.puzzleModeLockedPopUpPrefab = locked.gameObject;
+			var info = Closable(PopUp<TTPopUp>("CasualPuzzleInfoPopUp"));
+			Loc("Casual", info.mainBackground.transform, SL.LEVELS_CASUAL_term);
+			Loc("Puzzle", info.mainBackground.transform, SL.LEVELS_PUZZLE_term);
+			Loc("LimitedJumps", info.mainBackground.transform, SL.LEVELS_PUZZLE_LIMITED_JUMPS_term);
+			m.casualPuzzleInfoPopUpPrefab = info.gameObject;
 			m.wrongJumpPopUpPrefab = Closable(PopUp<TTPopUp>("WrongJumpPopUp")).gameObject;
 
 			var unlocked = PopUp<PuzzleModeUnlockedPopUp>("PuzzleModeUnlockedPopUp");
@@ -130,9 +136,12 @@ namespace Example
 
 			var buy = Closable(PopUp<BuySetUnlockPopUp>("BuySetUnlockPopUp"));
 			bg = buy.mainBackground.transform;
+			Loc("Title", bg, SL.SETS_CANT_WAIT_term);
 			buy.descriptionLabel = Label("Description", bg);
 			buy.buttonOneSet = Loading(Btn("BuyOneSetButton", bg, buy, "BuyOneSetButtonPressed", 2, 0.6f));
+			Loc("Caption", buy.buttonOneSet.transform, SL.SETS_UNLOCK_ONE_SET_term);
 			buy.buttonAllSets = Loading(Btn("BuyAllSetsButton", bg, buy, "BuyAllSetsButtonPressed", 2, 0.6f));
+			Loc("Caption", buy.buttonAllSets.transform, SL.SETS_UNLOCK_ALL_SETS_term);
 			m.buySetUnlockPopUpPrefab = buy.gameObject;
 
 			var reward = PopUp<HelmetRewardPopUp>("HelmetRewardPopUp");

@@ -60,7 +60,7 @@ namespace Example
 			Btn("LeaderboardButton", m.twoGCButtonsLayout.transform, m, "LeaderboardButtonPressed", 0.8f, 0.8f).At(3.3f, -2.6f);
 			Btn("AchievementsButton", m.twoGCButtonsLayout.transform, m, "AchievementsButtonPressed", 0.8f, 0.8f).At(4.2f, -2.6f);
 			var party = Btn("PartyButton", t, m, "PartyButtonPressed", 1.4f, 0.8f).At(-4, 2.6f);
-			m.partyButtonLocalize = Loc("PartyLabel", party.transform, "");
+			m.partyButtonLocalize = Loc("PartyLabel", party.transform, "PARTY");
 			m.specialCheeseLabel = Label("SpecialCheese", party.transform).At(0, -0.5f);
 			m.storeLayerPrefab = Prefabs.storeLayer;
 			m.optionsLayer = Options();

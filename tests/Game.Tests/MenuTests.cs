@@ -26,6 +26,7 @@ namespace Game.Tests
 			Assert.Equal(RenleDex.Scenes.MainMenuScene, Scene);
 			Assert.Null(Live<SplashScreen>());
 			Assert.True(Live<MainMenuLayer>().isActiveAndEnabled);
+			Assert.Equal("Party", Host.Find("PartyLabel").GetComponent<TMPro.TextMeshPro>().text);
 			var data = UI.setLevelData;
 			Assert.Equal(new[] { 15, 5, 5, 5, 5 }, data.ttSets.Select(s => s.numLevels));
 			Assert.All(new[] { data.GetHalloweenSet(), data.GetChristmasSet(), data.GetValentineSet(), data.GetSummerSet() }, s => Assert.Equal(3, s.numLevels));
@@ -47,6 +48,7 @@ namespace Game.Tests
 			Host.Tap("LivingRoomPage");
 			Host.Wait(1);
 			Assert.Equal("BuySetUnlockPopUp(Clone)", PopUp);
+			Assert.Equal("Unlock all rooms", Host.Find("Caption", 2).GetComponent<TMPro.TextMeshPro>().text);
 			Host.Back();
 			Host.Wait(1);
 			Assert.Null(PopUp);
@@ -92,6 +94,7 @@ namespace Game.Tests
 			Host.Tap("ModeSwitch");
 			Host.Wait(1);
 			Assert.Equal("PuzzleModeLockedPopUp(Clone)", PopUp);
+			Assert.Equal(SL.LEVELS_PUZZLE_COMPLETE_CASUAL, Host.Find("Text").GetComponent<TMPro.TextMeshPro>().text);
 			Host.Tap("CloseButton");
 			Host.Wait(1);
 			Assert.Equal(GameMode.Casual, UI.activeGameMode);
