@@ -217,6 +217,7 @@ namespace Example
 				case "wait": Wait(float.Parse(arg, CultureInfo.InvariantCulture)); break;
 				case "console": Console(arg); break;
 				case "message": Message(arg); break;
+				case "alert": EngineHost.AnswerAlert(arg); break;
 				case "state": System.Console.WriteLine(State()); break;
 				case "quit": Quit(); return false;
 				default: System.Console.WriteLine("unknown command: " + line.Trim()); break;

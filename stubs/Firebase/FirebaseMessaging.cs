@@ -51,8 +51,15 @@ namespace Firebase.Messaging
 		/// <summary>Host or test call: a cloud message arrives with its data (opened from a notification or not).</summary>
 		public static void DeliverMessageForHost(IDictionary<string, string> data, bool notificationOpened)
 		{
-			if (MessageReceived != null)
-				MessageReceived(null, new MessageReceivedEventArgs(new FirebaseMessage(new Dictionary<string, string>(data), notificationOpened)));
+			if (MessageReceived == null)
+				return;
+			var args = new MessageReceivedEventArgs(new FirebaseMessage(new Dictionary<string, string>(data), notificationOpened));
+			// As in the engine, an exception in a script's handler is logged and the rest go on.
+			foreach (EventHandler<MessageReceivedEventArgs> handler in MessageReceived.GetInvocationList())
+			{
+				try { handler(null, args); }
+				catch (Exception e) { UnityEngine.Debug.LogException(e); }
+			}
 		}
 	}
 }

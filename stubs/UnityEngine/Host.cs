@@ -21,6 +21,7 @@ namespace UnityEngine
             Random.rng = new System.Random(1);
             EventSystems.EventSystem.current = null;
             RenderTexture.active = null;
+            AndroidJavaObject.alertShown = false;
         }
 
         public static void SetScreenSize(int width, int height) { Screen.w = width; Screen.h = height; }
@@ -60,6 +61,19 @@ namespace UnityEngine
         {
             World.SendToAll("OnApplicationQuit", null, false);
             PlayerPrefs.Save();
+        }
+
+        // The user answers the native plugin's alert ("accept", "neutral" or "reject"): the plugin
+        // sends it to the game's TTPluginHelper object, as UnitySendMessage does.
+        public static void AnswerAlert(string response)
+        {
+            if (!AndroidJavaObject.alertShown)
+            {
+                Debug.Log("Alert: none shown");
+                return;
+            }
+            AndroidJavaObject.alertShown = false;
+            GameObject.Find("TTPluginHelper").SendMessage("OnAlertFinish", response, SendMessageOptions.DontRequireReceiver);
         }
 
         // True once the game has called Application.Quit.

@@ -76,6 +76,7 @@ namespace Game.Tests
 		{
 			var folder = Start.Boot();
 			WaitForFirebase();
+			Assert.Contains("Exception: JsonException", Start.Output(() => Host.Run("message news_item=notjson")));
 			string log = Start.Output(() => { Host.Run(News); Host.Wait(1); });
 			Assert.Equal("AdPopUp(Clone)", PopUp);
 			var popUp = (AdPopUp)UI.popUpManager.currentPopUp;
@@ -129,7 +130,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheRateUsPromptComesAfterEnoughThreeCheeseLevelEndsAndTheGameGoesOn()
+		public void TheRateUsPromptComesAfterEnoughThreeCheeseLevelEndsHoldsTheGameAndNeverComesAgainAfterNo()
 		{
 			var folder = Start.Boot();
 			LocalSaveManager.SetInt(GDConstants.kLevelCompletesBeforeNextPopUp, 1);
@@ -138,13 +139,21 @@ namespace Game.Tests
 			Kitchen.Open();
 			Kitchen.Play(1);
 			string log = Start.Output(PlayLevelOne);
-			Assert.Contains("TTPluginClass.showAlert", log);
-			Assert.Equal(1f, Time.timeScale);
+			Assert.Contains("Alert shown: Rate RenleDex [Rate it now] [Remind me later] [No, thanks]", log);
+			Assert.Equal(0f, Time.timeScale);
 			Assert.Equal(6, LocalSaveManager.GetInt(GDConstants.kLevelCompletesBeforeNextPopUp));
+			Host.Run("alert reject");
+			Assert.Equal(1f, Time.timeScale);
 			Host.Tap("NextButton");
 			Host.Wait(3);
 			Assert.Equal(1, UI.activeLevel.levelIndex);
 			Assert.Equal(GameState.GameStateRunning, GameController.Instance.gsm.gameState);
+
+			LocalSaveManager.SetInt(GDConstants.kLevelCompletesBeforeNextPopUp, 1);
+			RestartADayLater(folder);
+			Kitchen.Open();
+			Kitchen.Play(1);
+			Assert.DoesNotContain("showAlert", Start.Output(PlayLevelOne));
 		}
 
 		static bool Prompted(int numCheese)
@@ -267,7 +276,8 @@ namespace Game.Tests
 			Assert.Contains("OpenURL: https://twitter.com/", Start.Output(() => Host.Tap("TwitterButton")));
 			log = Start.Output(() => Host.Tap("ShareButton"));
 			Assert.Contains("AndroidJava call: android.content.Intent.putExtra", log);
-			Assert.Contains("AndroidJava static call: android.content.Intent.createChooser", log);
+			Assert.Contains("currentActivity.startActivity(android.content.Intent.createChooser(android.content.Intent {", log);
+			Assert.Contains("EXTRA_SUBJECT, RenleDex); putExtra(android.content.Intent.EXTRA_TEXT, https://play.google.com/", log);
 			UI.popUpManager.ShowTshirtPopUp(null);
 			Host.Wait(1);
 			Assert.Contains("OpenURL: https://www.amazon.com/", Start.Output(() => Host.Tap("OKButton")));
