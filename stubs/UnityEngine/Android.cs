@@ -27,13 +27,13 @@ namespace UnityEngine
 
         public void Call(string methodName, params object[] args)
         {
-            string call = methodName + "(" + string.Join(", ", args) + ")";
+            string call = Describe(methodName, args);
             calls.Add(call);
             Debug.Log("AndroidJava call: " + className + "." + call);
         }
 
-        public ReturnType Call<ReturnType>(string methodName, params object[] args) { Call(methodName, args); return Answer<ReturnType>(className + "." + methodName); }
-        public void CallStatic(string methodName, params object[] args) { Debug.Log("AndroidJava static call: " + className + "." + methodName + "(" + string.Join(", ", args) + ")"); }
+        public ReturnType Call<ReturnType>(string methodName, params object[] args) { Call(methodName, args); return Answer<ReturnType>(className + "." + Describe(methodName, args)); }
+        public void CallStatic(string methodName, params object[] args) { Debug.Log("AndroidJava static call: " + className + "." + Describe(methodName, args)); }
 
         public ReturnType CallStatic<ReturnType>(string methodName, params object[] args)
         {
@@ -45,7 +45,7 @@ namespace UnityEngine
                 alertShown = true;
                 return (ReturnType)(object)true;
             }
-            return Answer<ReturnType>(className + "." + methodName + "(" + string.Join(", ", args) + ")");
+            return Answer<ReturnType>(className + "." + Describe(methodName, args));
         }
 
         // A constant (such as Intent.EXTRA_TEXT) answers its own name.
@@ -53,6 +53,8 @@ namespace UnityEngine
         {
             return typeof(FieldType) == typeof(string) ? (FieldType)(object)(className + "." + fieldName) : Answer<FieldType>(className + "." + fieldName);
         }
+
+        static string Describe(string methodName, object[] args) { return methodName + "(" + string.Join(", ", args) + ")"; }
 
         static T Answer<T>(string name)
         {
