@@ -13,7 +13,7 @@ public class Cheese : TTAttachableObject {
 		return !eaten;
 	}
 
-	protected virtual void SetObjectProperties() {
+	protected override void SetObjectProperties() {
 		// Set any appropriate object properties.
 		base.SetObjectProperties();
 		

@@ -11,6 +11,10 @@ public class CubeSelect : MonoBehaviour {
 	void OnEnable() {
 		EasyTouch.On_SimpleTap += On_SimpleTap;
 	}
+
+	void OnDisable() {
+		EasyTouch.On_SimpleTap -= On_SimpleTap;
+	}
 	
 	void OnDestroy()
 	{

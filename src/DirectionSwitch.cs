@@ -17,7 +17,7 @@ public class DirectionSwitch : TTAttachableObject
 	public AudioClip bubblePop;
 
   	public MeshRenderer meshRenderer;
-	Tweener shakeTweener;
+	Tween shakeTweener;
 
 	protected override void SetObjectProperties()
 	{
@@ -131,7 +131,7 @@ public class DirectionSwitch : TTAttachableObject
 		Sequence shakeSequence = DOTween.Sequence();
 		Sequence singleShakeSequence = DOTween.Sequence();
 		// Four shakes with amplitude shrinking each pass: right skew 0.12, 0.09, 0.06, 0.03 and
-		// left skew -0.1, -0.075, -0.05, -0.025, each 0.1 s, 0.8 s in all.
+		// left skew -0.1, -0.075, -0.05, -0.025, each 0.1 s, 0.8 s in all, then no skew.
 		for (int i = 0; i < 4; i++)
 		{
 			singleShakeSequence.Append(DOTween.To(
@@ -147,6 +147,8 @@ public class DirectionSwitch : TTAttachableObject
 				0.1f
 			));
 		}
+		singleShakeSequence.AppendCallback(() => { Utils.SetSkewX(0, meshRenderer.GetComponent<MeshFilter>().mesh); });
 		singleShakeSequence.Play ();
+		shakeTweener = singleShakeSequence;
 	}
 }

@@ -19,7 +19,7 @@ public class DirectionalCheese : TTAttachableObject {
 	}
 
 	
-	protected virtual void SetObjectProperties() {
+	protected override void SetObjectProperties() {
 		// Set any appropriate object properties.
 		base.SetObjectProperties();
 		

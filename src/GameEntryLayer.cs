@@ -65,7 +65,9 @@ public class GameEntryLayer : MonoBehaviour
         };
         
         maskCircle.transform.position = player.worldPosition + (Vector3)pos;
+        maskCircle.SetActive(true);
         darkQuad.SetActive(true);
+        camera.gameObject.SetActive(true);
 
         // A player far from centre (|x| > 2) needs a larger final circle to still reach the far
         // screen edge.
@@ -95,6 +97,7 @@ public class GameEntryLayer : MonoBehaviour
     {
         if(renderTexture != null){
             renderTexture.Release();
+            Destroy(renderTexture);
         }
     }
 }

@@ -35,7 +35,7 @@ public class GlassCheese : TTAttachableObject {
 		return glassBroken && !eaten;
 	}
 
-	protected virtual void SetObjectProperties() {
+	protected override void SetObjectProperties() {
 		// Set any appropriate object properties.
 		base.SetObjectProperties();
 		

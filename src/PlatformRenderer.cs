@@ -16,6 +16,7 @@ public class PlatformRenderer : MonoBehaviour {
 
     private List<Vector2> innerPoints = new List<Vector2>();
     private Vector3 globalPos;
+    private RenderTexture renderTexture;
 
     public void Init(Platform aPlatform, Vector3 aGlobalPos) {
         gameResources = FindObjectOfType<GameResources>();
@@ -54,7 +55,7 @@ public class PlatformRenderer : MonoBehaviour {
         int w = (int)(newBounds.size.x * 200);
         int h = (int)(newBounds.size.y * 200);
 
-        RenderTexture renderTexture = new RenderTexture(w, h, 32, RenderTextureFormat.ARGB32);
+        renderTexture = new RenderTexture(w, h, 32, RenderTextureFormat.ARGB32);
         renderTexture.Create();
         tempCamera.targetTexture = renderTexture;
 
@@ -241,5 +242,12 @@ public class PlatformRenderer : MonoBehaviour {
         mesh.vertices = vertices.ToArray();
         mesh.triangles = triangles;
         mf.mesh = mesh;
+    }
+
+    void OnDestroy() {
+        if (renderTexture != null) {
+            renderTexture.Release();
+            Destroy(renderTexture);
+        }
     }
 }

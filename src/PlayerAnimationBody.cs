@@ -146,10 +146,11 @@ public class PlayerAnimationBody : MonoBehaviour {
 			playingStartAnim = false;
 		}
 
-		// Cleared after the call, so a callback can't run twice.
+		// Cleared before the call, so a callback can't run twice and one it sets stays.
 		if (animationOverCallback != null) {
-			animationOverCallback();
+			Action callback = animationOverCallback;
 			animationOverCallback = null;
+			callback();
 		}
 
 		if (recoverAnchorPointOnFinish) {

@@ -113,6 +113,7 @@ public class PlayerRegularBody : MonoBehaviour
         }
 
         hairSprite.gameObject.SetActive(false);
+        CancelInvoke("BlinkAndRepeat");
         blinkSprite.enabled = false;
 
         bodySprite.sprite = mouseStartBodySprite;
@@ -348,7 +349,7 @@ public class PlayerRegularBody : MonoBehaviour
 
         hairAnimator.enabled = false;
         // The first blink comes after 1s, then one every 3s through BlinkAndRepeat, which
-        // schedules itself again and is never cancelled here.
+        // schedules itself again until a trap hit cancels it.
         Invoke("BlinkAndRepeat", 1);
     }
 

@@ -92,7 +92,7 @@ public class Portal : TTAttachableObject
 			float yScale = 0.15f;
 			// Holds the first-bounce stretch while the player is near; Bounce then detects it and
 			// skips the tween-in.
-			bounceSeq = bounceObject.transform.DOScale(new Vector3(1 - xScale, 1 + yScale, 0), 0.2f).SetEase(Ease.Linear);
+			bounceSeq = bounceObject.transform.DOScale(new Vector3(1 - xScale, 1 + yScale, 1), 0.2f).SetEase(Ease.Linear);
 		}
 	}
 

@@ -22,8 +22,7 @@ public class Sticker : RenleDex.TTObject {
 
         RenleDex.Utils.InitFloat(objectDictionary, "scaleX", out scaleX, 1);
         RenleDex.Utils.InitFloat(objectDictionary, "scaleY", out scaleY, 1);
-        // The default rotation is 1, not 0.
-        RenleDex.Utils.InitFloat(objectDictionary, "rotation", out rotation, 1);
+        RenleDex.Utils.InitFloat(objectDictionary, "rotation", out rotation, 0);
         RenleDex.Utils.InitFloat(objectDictionary, "zOrder", out zOrder, 1);
 
         RenleDex.Utils.InitString(objectDictionary, "spriteName", out spriteName, string.Empty);

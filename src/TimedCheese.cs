@@ -21,7 +21,7 @@ public class TimedCheese : TTAttachableObject {
 		return !eaten;
 	}
 
-	protected virtual void SetObjectProperties() {
+	protected override void SetObjectProperties() {
 		// Set any appropriate object properties.
 		base.SetObjectProperties();
 		

@@ -8,6 +8,7 @@ public class TutorialTapToJump : TutorialBase
     public TextMeshPro label1;
     public TextMeshPro label2;
     public SpriteRenderer arrowSprite;
+    Sequence arrowSequence;
     
     #region MonoBehaviour METHODS
     
@@ -67,8 +68,23 @@ public class TutorialTapToJump : TutorialBase
             // pause scales time to zero.
             anArrowSequence.SetUpdate(true);
             anArrowSequence.Play();
+            arrowSequence = anArrowSequence;
         }
         //END_IF(didBegin)
+    }
+
+    /// <summary>
+    /// arrowSequence loops without end, so it is killed before the object is destroyed.
+    /// </summary>
+    public override void Remove()
+    {
+        if (arrowSequence != null)
+        {
+            arrowSequence.Kill();
+            arrowSequence = null;
+        }
+
+        base.Remove();
     }
     #endregion
 }

@@ -116,8 +116,8 @@ namespace RenleDex {
             // bite of 0.25 drops the lowest quarter of the image, and the quad stays anchored at
             // its top.
             mesh.vertices = new Vector3[] {
-                new Vector3(-meshW * .5f, -meshH * .5f * (1f - yBiteFromBottom), 0),
-                new Vector3(meshW * .5f, -meshH * .5f * (1f - yBiteFromBottom), 0),
+                new Vector3(-meshW * .5f, meshH * (yBiteFromBottom - .5f), 0),
+                new Vector3(meshW * .5f, meshH * (yBiteFromBottom - .5f), 0),
                 new Vector3(-meshW * .5f,  meshH * .5f, 0),
                 new Vector3(meshW * .5f,  meshH * .5f, 0),
             };
@@ -129,6 +129,7 @@ namespace RenleDex {
             for (int i = 0 ; i < 4 ; ++i) {
                 normals[i] = -Vector3.forward;
             }
+            mesh.normals = normals;
             // U runs past 1 when the mesh is wider than the texture, which tiles it only if the
             // texture wraps.
             mesh.uv = new Vector2[] {

@@ -52,18 +52,20 @@ namespace UnityEngine
     {
         Vector3[] verts = new Vector3[0];
         Vector2[] uvs = new Vector2[0];
+        Vector3[] norms = new Vector3[0];
         int[] tris = new int[0];
 
         // The arrays are copied in and out, as Unity does.
         public Vector3[] vertices { get { return (Vector3[])verts.Clone(); } set { verts = (Vector3[])value.Clone(); RecalculateBounds(); } }
         public Vector2[] uv { get { return (Vector2[])uvs.Clone(); } set { uvs = (Vector2[])value.Clone(); } }
+        public Vector3[] normals { get { return (Vector3[])norms.Clone(); } set { norms = (Vector3[])value.Clone(); } }
         public int[] triangles { get { return (int[])tris.Clone(); } set { tris = (int[])value.Clone(); RecalculateBounds(); } }
         public Bounds bounds { get; set; }
         public void RecalculateBounds() { bounds = verts.Length == 0 ? new Bounds() : Bounds.Around(verts); }
         internal override Object CopyAsset()
         {
             var copy = (Mesh)base.CopyAsset();
-            copy.verts = (Vector3[])verts.Clone(); copy.uvs = (Vector2[])uvs.Clone(); copy.tris = (int[])tris.Clone();
+            copy.verts = (Vector3[])verts.Clone(); copy.uvs = (Vector2[])uvs.Clone(); copy.norms = (Vector3[])norms.Clone(); copy.tris = (int[])tris.Clone();
             return copy;
         }
     }

@@ -111,7 +111,8 @@ namespace Game.Tests
 			Assert.True(flipFlop.flipFlopped);
 			Assert.True(flipFlop.CheeseEatenForCollisionWithSubTag(FlipFlopCheese.kFlipFlopCheeseTopTag));
 
-			Assert.False(Make<GlassCheese>("GlassCheese").CheeseEatenForCollision(Mouse));
+			var glass = Make<GlassCheese>("GlassCheese");
+			Assert.False(glass.CheeseEatenForCollision(Mouse));
 
 			// Three bites, at most one each half second.
 			var stacked = Make<StackedCheese>("StackedCheese");
@@ -132,6 +133,7 @@ namespace Game.Tests
 			Assert.False(rotten.CheeseEatenForCollision(Mouse));
 			Host.Wait(0.3f);
 			Assert.Equal(Constants.TTSickGreen.ToString(), Mouse.regularBody.GetTint().ToString());
+			Assert.All(new TTGameObject[] { cheese, directional, flipFlop, glass, fresh }, c => Assert.True(c.isCheese, c.type + " is no cheese"));
 		}
 
 		[Fact]

@@ -46,6 +46,12 @@ public class LevelDataReaderTests : GameTestSetup
 		Near(new Vector3(3, 2, 1), portalIn.transform.localPosition);
 		Near(new Vector3(2, 1, 0), reader.levelObjects["loose"].transform.localPosition);
 
+		// The bevel strips (texture 16 px high, the lowest eighth bitten off) show the image unstretched.
+		foreach (MeshFilter strip in a.GetComponent<PlatformRenderer>().bevelEmbossParent.GetComponentsInChildren<MeshFilter>()) {
+			Assert.Equal(0.14f, strip.mesh.vertices[2].y - strip.mesh.vertices[0].y, 5);
+			Assert.Equal(0.125f, strip.mesh.uv[0].y, 5);
+		}
+
 		Assert.True(reader.levelContainer.isPortalLevel);
 		Assert.Equal(5, reader.levelContainer.ttGameObjects.Count);
 	}
