@@ -199,12 +199,12 @@ public class LinkManager : MonoBehaviour
     {
         numLevelCompletesBeforeNextPopUp = 6;
         lastRateUsPromptDate = DateTime.UtcNow;
+        float prevTimeScale = Time.timeScale;
 
         try
         {
             string title = string.Format(SL.APPIRATER_TITLE, "RenleDex");
 
-            float prevTimeScale = Time.timeScale;
             Time.timeScale = 0;
 
 			bool success = TTPluginHelper.Instance.ShowAlert(title, SL.APPIRATER_MESSAGE, SL.APPIRATER_YES,
@@ -232,6 +232,7 @@ public class LinkManager : MonoBehaviour
         }
         catch (Exception exc)
         {
+            Time.timeScale = prevTimeScale;
             Debug.LogException(exc);
         }
     }

@@ -11,15 +11,16 @@ public abstract class RewardedAdHelper : MonoBehaviour
 
 	Action<bool> watchResultAction;
 	/// <summary>
-	/// The callback is cleared after one call, so a provider reporting twice reaches the caller
-	/// only once.
+	/// The callback is cleared before its call, so a provider reporting twice reaches the caller
+	/// only once and a video requested from the callback keeps its own.
 	/// </summary>
 	protected void WatchEnded(bool result)
 	{
 		if(watchResultAction != null)
 		{
-			watchResultAction(result);
+			Action<bool> action = watchResultAction;
 			watchResultAction = null;
+			action(result);
 		}
 	}
 

@@ -121,8 +121,8 @@ public class SpecialOfferIAP : MonoBehaviour {
 			}
 			this.gameObject.transform.localPosition = pos;
 						
-            // Subscribes on every ready Setup; repeated calls add duplicate handlers, while
-            // OnDestroy removes only one.
+            // Removing before adding keeps a single subscription when Setup runs more than once.
+            UnSubscribe();
             Subscribe();
         } else {
             gameObject.SetActive(false);
@@ -147,12 +147,14 @@ public class SpecialOfferIAP : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Reacts to any completed purchase, not only the special pack.
+	/// Only the special pack shows as bought; any completed purchase ends the wait.
 	/// </summary>
 	void OnIAPPurchaseComplete(IAPItem item)
 	{
-		checkMark.SetActive (true);
-		priceButton.gameObject.SetActive (false);
+		if (item.productId == IAPS.kIAPSpecialPack) {
+			checkMark.SetActive (true);
+			priceButton.gameObject.SetActive (false);
+		}
 
 		SetTransactionInProgress(false);
 	}

@@ -22,6 +22,7 @@ public class TTAudioManager : MonoBehaviour
     public AudioClip setUnlockSound;
     private bool playingMenuBgMusic = false;
     private bool playingGameBgMusic = false;
+    private Tween stoppableSFXFadeTween;
 
     /// <summary>
     /// Keyed by clip name, so different clips with the same name share one source and one count.
@@ -124,6 +125,12 @@ public class TTAudioManager : MonoBehaviour
     {
         if (soundOn)
         {
+            // A fade still running from StopStoppableSoundEffect would silence the new effect.
+            if (stoppableSFXFadeTween != null)
+            {
+                stoppableSFXFadeTween.Kill();
+                stoppableSFXFadeTween = null;
+            }
             stoppableSFXAudioSource.clip = clip;
             // Needed because StopStoppableSoundEffect leaves the volume at 0 after its fade.
             stoppableSFXAudioSource.volume = 1;
@@ -135,7 +142,7 @@ public class TTAudioManager : MonoBehaviour
     {
         if (clip == stoppableSFXAudioSource.clip || forceStop)
         {
-            stoppableSFXAudioSource.DOFade(0, 0.25f).OnComplete(() => {
+            stoppableSFXFadeTween = stoppableSFXAudioSource.DOFade(0, 0.25f).OnComplete(() => {
                 // Clears the clip only if it was not replaced during the 0.25 s fade, so a newer
                 // effect keeps its clip.
                 if (stoppableSFXAudioSource.clip == clip || forceStop)

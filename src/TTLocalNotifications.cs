@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class TTLocalNotifications : MonoBehaviour {
 
-    public TTLocalNotifications Instance;
+    public static TTLocalNotifications Instance;
 
     void Awake()
     {
@@ -77,9 +77,8 @@ public class TTLocalNotifications : MonoBehaviour {
         ScheduleNotification (LN_ID_1, delay1, "RenleDex", nt1, "RenleDex", true, false, false, largeIconResource, LOCAL_NOTIFICATION_ICON, notificationColor, -1);
         ScheduleNotification (LN_ID_2, 3 * delay1, "RenleDex", nt2, "RenleDex", true, false, false, largeIconResource, LOCAL_NOTIFICATION_ICON, notificationColor, -1);
         
-        // These use the same ids as the two calls above, so the four cancel calls also cover them.
-        ScheduleNotification (LN_ID_1, 7 * delay1, "RenleDex", nt1, "RenleDex", true, false, false, largeIconResource, LOCAL_NOTIFICATION_ICON, notificationColor, 28 * delay1);
-        ScheduleNotification (LN_ID_2, 21 * delay1, "RenleDex", nt2, "RenleDex", true, false, false, largeIconResource, LOCAL_NOTIFICATION_ICON, notificationColor, 28 * delay1);
+        ScheduleNotification (LN_ID_3, 7 * delay1, "RenleDex", nt1, "RenleDex", true, false, false, largeIconResource, LOCAL_NOTIFICATION_ICON, notificationColor, 28 * delay1);
+        ScheduleNotification (LN_ID_4, 21 * delay1, "RenleDex", nt2, "RenleDex", true, false, false, largeIconResource, LOCAL_NOTIFICATION_ICON, notificationColor, 28 * delay1);
     }
 
     #region Shared plugin

@@ -132,9 +132,11 @@ public class TTPluginHelper : MonoBehaviour
 	        {
 				buttonIndex = UserPromptResponse.Neutral;
 	        }
-	        userPromptResponse(buttonIndex);
-	        // Cleared after use so each alert answers only once; any later reply is ignored.
+	        // Cleared before use so each alert answers only once and an alert shown from the
+	        // callback keeps its own.
+	        Action<UserPromptResponse> callback = userPromptResponse;
 	        userPromptResponse = null;
+	        callback(buttonIndex);
         }
     }
 

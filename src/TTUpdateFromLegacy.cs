@@ -319,8 +319,9 @@ public class TTUpdateFromLegacy
                 document.LoadXml(plistString);
             }
 
-            // Without a plist/dict root, legacyData is returned unchanged rather than reset. This
-            // can be a value from an earlier call.
+            // Without a plist/dict root there is no data, and an earlier call's result is not
+            // returned.
+            legacyData = null;
             XmlNode dict = document.SelectSingleNode("plist/dict");
             if (dict != null && dict.HasChildNodes)
             {

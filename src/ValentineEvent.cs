@@ -46,7 +46,8 @@ public class ValentineEvent : MonoBehaviour
 		} else {
 			gameObject.SetActive(false);
 		}
-		// Also subscribes when the event is inactive; OnDestroy removes only one registration.
+		// Also subscribes when the event is inactive, still once, so OnDestroy removes it.
+		TTEventManager.OnLanguageChanged -= OnLanguageChanged;
 		TTEventManager.OnLanguageChanged += OnLanguageChanged;
 	}
 	#endregion
@@ -109,9 +110,8 @@ public class ValentineEvent : MonoBehaviour
 		if (TTConfig.VALENTINE_EVENT_ENABLED) {
 			return true;
 		}
-        // Local time is compared against UTC-kind bounds; DateTime comparison ignores Kind, so the
-        // window shifts with the device time zone.
-        DateTime dateNow = DateTime.Now;
+        // UTC now against the UTC bounds, so the window is the same in every time zone.
+        DateTime dateNow = DateTime.UtcNow;
         DateTime valentineStart = DateTime.SpecifyKind(new DateTime(2017, 10, 30, 17, 0, 0), DateTimeKind.Utc);
 		DateTime valentineEnd = DateTime.SpecifyKind (new DateTime (2019, 11, 15, 17, 0, 0), DateTimeKind.Utc);
         return valentineStart < dateNow && dateNow < valentineEnd;

@@ -141,6 +141,12 @@ namespace Game.Tests
 			Host.Tap("SoundButton");
 			audio.PlayStoppableSoundEffect(UI.audioManager.buttonSound);
 			Assert.True(audio.stoppableSFXAudioSource.isPlaying);
+			// Played again while the stop still fades it out: heard at full volume.
+			audio.StopStoppableSoundEffect(UI.audioManager.buttonSound);
+			Host.Wait(0.1f);
+			audio.PlayStoppableSoundEffect(UI.audioManager.buttonSound);
+			Host.Wait(0.3f);
+			Assert.Equal(1f, audio.stoppableSFXAudioSource.volume);
 
 			Host.Tap("LanguageButton");
 			Assert.Equal("ru", I2.Loc.LocalizationManager.CurrentLanguageCode);

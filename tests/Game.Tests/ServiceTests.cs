@@ -262,6 +262,9 @@ namespace Game.Tests
 			string boot = Start.Output(() => Start.Boot());
 			Assert.Contains(">>>> Will cancel and schedule new notifications", boot);
 			Assert.DoesNotContain("ttlocalnotifications", boot);
+			// A second copy, as a scene holding one loads again, goes at once and schedules nothing.
+			Assert.DoesNotContain("Will cancel", Start.Output(() => new GameObject("TTLocalNotifications").AddComponent<TTLocalNotifications>()));
+			Assert.Single(UnityEngine.Object.FindObjectsOfType<TTLocalNotifications>());
 			Host.Tap("PlayButton");
 			Host.Wait(3);
 			for (int i = 0; i < 5; i++)
