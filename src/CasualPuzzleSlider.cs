@@ -31,7 +31,7 @@ public class CasualPuzzleSlider : MonoBehaviour
         float scale;
         // The scale is applied only if the localized string parses to a positive number. Otherwise
         // the labels keep their prefab scale.
-        if (float.TryParse(scaleString, out scale) && scale > 0)
+        if (float.TryParse(scaleString, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out scale) && scale > 0)
         {
             Vector3 tempVector = new Vector3(scale, scale, 1);
             casualLabel.transform.localScale = tempVector;

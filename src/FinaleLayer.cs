@@ -127,7 +127,7 @@ public class FinaleLayer : MonoBehaviour
 
 
 
-	private void	Destroy()
+	private void	OnDestroy()
 	{
 		TTEventManager.OnSceneTransitionEnded	-=	OnSceneTransitionEnded;
 	}

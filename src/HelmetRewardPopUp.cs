@@ -48,7 +48,7 @@ public class HelmetRewardPopUp : TTPopUp {
 		
 		// allow some languages to scale font slightly smaller or larger
 		float scaleMultiplier = 0.0f;
-		bool didParse = float.TryParse(SL.REWARD_LINES_SCALE_MULT, out scaleMultiplier);
+		bool didParse = float.TryParse(SL.REWARD_LINES_SCALE_MULT, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out scaleMultiplier);
 		// A value of 1, 0, negative or unparsable leaves the label scale untouched.
 		if (didParse && scaleMultiplier > 0.0f && scaleMultiplier != 1.0f) {
 			freeHelmetLineOne.transform.localScale = new Vector3(scaleMultiplier,scaleMultiplier,1.0f);
@@ -101,6 +101,7 @@ public class HelmetRewardPopUp : TTPopUp {
 				if (animationEndCallback != null) {
 					animationEndCallback();
 				}
+				Destroy(whiteSpriteRenderer.gameObject);
 			});
 			
 			sequence.Play();

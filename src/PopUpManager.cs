@@ -167,6 +167,7 @@ public class PopUpManager : MonoBehaviour
 			var popup = newPopUpObj.GetComponent<AdPopUp>();
 			popup.Init(newsItem);
 			this.ShowPopUp(popup);
+			return true;
 		}
 		
 		return false;

@@ -31,7 +31,7 @@ public class PuzzleModeUnlockedPopUp: TTPopUp
 		// A scale that fails to parse, is zero or negative, or is exactly 1 leaves the label's
 		// prefab scale alone. z always stays 1.
 		float scale = 1f;
-		if(float.TryParse(SL.LEVELS_PUZZLE_UNLOCKED_SCALE, out scale) && scale > 0f && scale != 1f)
+		if(float.TryParse(SL.LEVELS_PUZZLE_UNLOCKED_SCALE, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out scale) && scale > 0f && scale != 1f)
 		{
 			textLabel.transform.localScale = new Vector3(scale, scale, 1f);
 		}

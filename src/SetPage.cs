@@ -353,9 +353,8 @@ public class SetPage : TTPage
         playingLampExitAnimation = true;
 
         lamp.transform.localScale = Vector3.one;
-        // No completion callback is registered, so LampExitAnimationFinished is not called here
-        // and lampDidExit stays false after the tween.
         Tweener action = lamp.transform.DOScaleY(0.0f, 0.3f).SetEase(Ease.InBack);
+        action.OnComplete(LampExitAnimationFinished);
         lampActions.Add(action);
     }
 

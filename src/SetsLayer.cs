@@ -274,7 +274,7 @@ public class SetsLayer : TTPagerControlDelegate {
         // off again if the bounce lands elsewhere.
         if (!setPage.locked && lampRenderer != null) {
             // make is visible and animate it
-            setPage.lamp.SetActive(false);
+            setPage.lamp.SetActive(true);
             lampRenderer.color = Color.white;
             setPage.PlayLampEnterAnimation();
             lampPage = setPage;
@@ -584,7 +584,7 @@ public class SetsLayer : TTPagerControlDelegate {
         if (page.representsSet != null) {
             if (page.locked) {
                 UIController.shared.popUpManager.ShowPurchaseUnlockPopUpForSet(null, page.representsSet);
-            } else {
+            } else if (!isExiting) {
                 isExiting = true;
                 UIController.shared.SwitchToSelectLevelForSet(page.representsSet);
             }

@@ -44,9 +44,8 @@ public class TTCrossPlatformAdjuster: MonoBehaviour {
 
 					// position bottom if it doesn't clip any important bounds
 					if (anchorToBottomAfterScreenFill) {
-						// sr.bounds still holds the old sprite here, scaled by the new scale, so
-						// this height may differ from t's.
-						float height = sr.bounds.size.y;
+						// The height of t at the new scale, since sr still holds the old sprite here.
+						float height = spSize.y * newScale;
 						float newBottomY = -worldSize.y * 0.5f + height * 0.5f;
 						var newLocalPos = sr.transform.localPosition;
 						newLocalPos.y = newBottomY;

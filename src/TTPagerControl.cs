@@ -209,10 +209,10 @@ public class TTPagerControl : MonoBehaviour {
 		minPagerPage			= 0.0f;
 		maxPagerPage			= 0.0f;
 		float start				= 0.0f;
-		float end				= pages.Count;
+		float end				= pages.Count - 1;
 		
 		// A limit of exactly 0.0 is taken as no limit, so the dot range falls back to
-		// 0..pages.Count for that end.
+		// 0..pages.Count - 1 for that end.
 		if (minPage != 0.0f) {
 			minPagerPage 		= Mathf.Ceil(minPage);
 			start				= minPagerPage;
@@ -296,7 +296,7 @@ public class TTPagerControl : MonoBehaviour {
 			pagerPage -= minPagerPage;
 		}
 		if (maxPagerPage != 0.0f) {
-			pagerPage = Mathf.Min(pagerPage, maxPagerPage);
+			pagerPage = Mathf.Min(pagerPage, maxPagerPage - minPagerPage);
 		}
 		
 		pager.currentPage = pagerPage;
@@ -391,6 +391,10 @@ public class TTPagerControl : MonoBehaviour {
 					animationBounceDirection = -1.0f;
 				}
 				StartBounceWithDirection(animationBounceDirection);
+				// Without bounces it ends at once, so the page is still reported in place.
+				if (!bounceEnabled) {
+					BounceFinished();
+				}
 			}
 		}
 		else {

@@ -64,6 +64,16 @@ namespace Game.Tests
 			Host.Tap("BackButton");
 			Host.Wait(2);
 			Assert.Equal(RenleDex.Scenes.MainMenuScene, Scene);
+
+			// The back key, then a tap on a room before the scene changes: only the back is taken (a
+			// fresh start, as the game takes no second back key within 0.75 s of real time).
+			Start.Boot();
+			Host.Tap("PlayButton");
+			Host.Wait(3);
+			Host.Back();
+			Host.Tap("KitchenPage");
+			Host.Wait(3);
+			Assert.Equal(RenleDex.Scenes.MainMenuScene, Scene);
 		}
 
 		static LevelDoor Door(int n)

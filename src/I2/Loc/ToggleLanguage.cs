@@ -20,6 +20,7 @@ namespace I2.Loc
 				idx=0;
 			else
 				idx = (idx+1) % Languages.Count;
+			LocalizationManager.CurrentLanguage = Languages[idx];
 			
 			Invoke("test", 3);
 		}
