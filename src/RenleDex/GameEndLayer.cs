@@ -650,15 +650,11 @@ namespace RenleDex
         }
         else
         {
-          UIController.shared.adManager.ButtonAfterLevelComplete();
-
           UIController.shared.BackToSetSelectScene(true);
         }
       }
       else
       {
-        UIController.shared.adManager.ButtonAfterLevelComplete();
-
         UIController.shared.StartLevel(nextLevelWithVisibility);
       }
     }
