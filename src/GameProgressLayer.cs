@@ -26,10 +26,10 @@ public class GameProgressLayer : TransitionableLayer {
 		if (!TTConfig.ICLOUD_ENABLED) {
 			// With cloud saving off, the reset and restore buttons move to the midpoints between
 			// the three original slots, closing the gap left by the hidden cloud button.
-			Vector3 pos1 = (resetButtonO.transform.localPosition + restoreButtonO.transform.localPosition) * 0.5f;
-			Vector3 pos2 = (restoreButtonO.transform.localPosition + cloudButtonO.transform.localPosition) * 0.5f;
-			resetButtonO.transform.localPosition = pos1;
-			restoreButtonO.transform.localPosition = pos2;
+			Vector3 resetButtonPos = (resetButtonO.transform.localPosition + restoreButtonO.transform.localPosition) * 0.5f;
+			Vector3 restoreButtonPos = (restoreButtonO.transform.localPosition + cloudButtonO.transform.localPosition) * 0.5f;
+			resetButtonO.transform.localPosition = resetButtonPos;
+			restoreButtonO.transform.localPosition = restoreButtonPos;
 			cloudButtonO.SetActive(false);
 		}
 
