@@ -104,11 +104,11 @@ public class PlayerRegularBody : MonoBehaviour
 
         foreach (GameObject go in list)
         {
-            Animator aw = go.GetComponent<Animator>();
+            Animator animator = go.GetComponent<Animator>();
 
-            if (aw != null)
+            if (animator != null)
             {
-                aw.enabled = false;
+                animator.enabled = false;
             }
         }
 
