@@ -581,7 +581,7 @@ public class GameController : MonoBehaviour, IUserInputReceiver {
             levelContainer.exitDoor.ShowExitArrow(true);
         }
 
-        GameObject cheeseBitePrefab = Instantiate<GameObject>(cheeseCollectedPrefab);
+        GameObject cheeseBite = Instantiate<GameObject>(cheeseCollectedPrefab);
 
         // The bite effect sits 0.2 units from the cheese toward the way it faces. A flipped
         // flip-flop cheese uses its collider position and the opposite direction.
@@ -612,14 +612,14 @@ public class GameController : MonoBehaviour, IUserInputReceiver {
             default:
                 break;
         }
-        cheeseBitePrefab.transform.parent = levelContainer.transform;
-        cheeseBitePrefab.transform.localScale = Vector3.one;
-        cheeseBitePrefab.transform.position = pos;
+        cheeseBite.transform.parent = levelContainer.transform;
+        cheeseBite.transform.localScale = Vector3.one;
+        cheeseBite.transform.position = pos;
         // The z value is set in local space after the parenting, so the effect sits just in front
         // of the level at -0.005.
-        pos = cheeseBitePrefab.transform.localPosition;
+        pos = cheeseBite.transform.localPosition;
         pos.z = -0.005f;
-        cheeseBitePrefab.transform.localPosition = pos;
+        cheeseBite.transform.localPosition = pos;
     }
 
     private void LevelWonPlayerWillExit() {
