@@ -242,9 +242,7 @@ public class PlayerRegularBody : MonoBehaviour
             float offX = 0.25f * headSprite.bounds.size.x;
             float offY = -headSprite.bounds.size.y * 0.167f;
 
-            Vector3 rot2 = headSprite.transform.TransformPoint(new Vector3(offX, offY, 0));
-
-            return rot2;
+            return headSprite.transform.TransformPoint(new Vector3(offX, offY, 0));
         }
     }
     public void AddHelmet(bool withAnimation = true, float animationDelay = 0)
