@@ -656,14 +656,13 @@ public class GameController : MonoBehaviour, IUserInputReceiver {
     }
 
     private void StartLevelWonSequence() {
-        LevelCompletionData gcs = gsm.ReportLevelWon();
-        ShowGameEndLayer(gcs);
+        ShowGameEndLayer(gsm.ReportLevelWon());
     }
 
-    private void ShowGameEndLayer(LevelCompletionData gcs) {
+    private void ShowGameEndLayer(LevelCompletionData completionData) {
         StopLevelAudio();
         gameEndLayer.gameObject.SetActive(true);
-        gameEndLayer.Show(activeLevel, gcs);
+        gameEndLayer.Show(activeLevel, completionData);
     }
 
     private void LevelLostFromPuzzleCountdownFinished() {
