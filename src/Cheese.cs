@@ -53,12 +53,12 @@ public class Cheese : TTAttachableObject {
 
 	public bool CheeseEatenForCollision(Player player) {
 		// Returns true only on the first call, because later calls find eaten already set.
-		bool wasEaten = !eaten;
+		bool firstEaten = !eaten;
 		eaten = true;
 
 		if (gameObject != null) {
 			Destroy(gameObject);
 		}
-		return wasEaten;
+		return firstEaten;
 	}
 }

@@ -23,13 +23,13 @@ public class MovingCheese : TTMovingAttachableObject {
 	public bool CheeseEatenForCollision(Player player) {
 		// Returns true only on the first call. Every call marks the cheese eaten and destroys the
 		// object.
-		bool wasEaten = !eaten;
+		bool firstEaten = !eaten;
 		eaten = true;
 
 		if (gameObject != null) {
 			Destroy(gameObject);
 		}
-		return wasEaten;
+		return firstEaten;
 	}
 
 }
