@@ -46,8 +46,8 @@ public class TimedCheese : TTAttachableObject {
 				SetExpired(true);
 			} else {
 				// Fraction of lifetime left. For example, lifeTime 10 and timer 4 give 0.6.
-				float points = Mathf.Clamp01((lifeTime - timer)/lifeTime);
-				cheeseTime.UpdateProgress(points);
+				float progress = Mathf.Clamp01((lifeTime - timer)/lifeTime);
+				cheeseTime.UpdateProgress(progress);
 			}
 
 		}
