@@ -233,8 +233,8 @@ public class PlatformRenderer : MonoBehaviour {
         }
 
         Triangulator Tr = new Triangulator(vertices, indices, new Vector3(0, 0, -1));
-        int[] triangles, normals, indices2;
-        Tr.Fill(out normals, out triangles, out indices2);
+        int[] triangles, normals, outlineIndices;
+        Tr.Fill(out normals, out triangles, out outlineIndices);
 
         MeshFilter mf = platformMainBody.GetComponent<MeshFilter>();
         mf.mesh = new Mesh();
