@@ -19,13 +19,13 @@ public class ShatterOnCollision : MonoBehaviour
 		// never cause a shatter.
 		if (timeSinceInstantiated >= cooldownTime && collision.relativeVelocity.magnitude >= requiredVelocity)
 		{
-			foreach (ContactPoint iter_collision in collision.contacts)
+			foreach (ContactPoint contact in collision.contacts)
 			{
-				if (iter_collision.otherCollider == collision.collider)
+				if (contact.otherCollider == collision.collider)
 				{
 					// Only the first matching contact gets Shatter, so it is sent once per
 					// collision.
-					iter_collision.thisCollider.SendMessage("Shatter", iter_collision.point, SendMessageOptions.DontRequireReceiver);
+					contact.thisCollider.SendMessage("Shatter", contact.point, SendMessageOptions.DontRequireReceiver);
 					break;
 				}
 			}
