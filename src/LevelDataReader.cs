@@ -33,17 +33,17 @@ public class LevelDataReader : MonoBehaviour
 
         foreach (System.Collections.IDictionary gameObjectDict in activeLevel.levelObjectDicts)
         {
-            TTObject gameObject = TTGameObjectFactory.Instance.GetGameObjectFromDictionary(gameObjectDict);
+            TTObject ttObject = TTGameObjectFactory.Instance.GetGameObjectFromDictionary(gameObjectDict);
 
             // Objects the factory returns null for are skipped and never registered.
-            if (gameObject == null)
+            if (ttObject == null)
             {
                 continue;
             }
             
-            levelObjects[gameObject.identifier] = gameObject;
+            levelObjects[ttObject.identifier] = ttObject;
 
-            gameObject.transform.parent = levelObject.transform;
+            ttObject.transform.parent = levelObject.transform;
         }
 
         // Finalizing runs only after every object is registered, so references by identifier can
