@@ -44,9 +44,7 @@ public class FlipFlopCheese : TTAttachableObject {
 			return false;
 		}
 
-		int topTag = FlipFlopCheese.kFlipFlopCheeseTopTag;
-
-		if (colliderSubTag == topTag) {
+		if (colliderSubTag == FlipFlopCheese.kFlipFlopCheeseTopTag) {
 			if (timeBeforeCheeseEdibleAfterFlop > 0f) {
 				return false;
 			}
@@ -96,8 +94,7 @@ public class FlipFlopCheese : TTAttachableObject {
 	}
 	void Update(){
 		if(timeBeforeCheeseEdibleAfterFlop > 0f){
-			float deltaTime = Time.deltaTime;
-			timeBeforeCheeseEdibleAfterFlop -= deltaTime;
+			timeBeforeCheeseEdibleAfterFlop -= Time.deltaTime;
 		}
 	}
 }

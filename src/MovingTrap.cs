@@ -35,8 +35,7 @@ public class MovingTrap : TTAttachableObject {
 	}
 
 	override protected void UpdateWithDelta(float deltaTime) {
-		float delta = Time.deltaTime;
-		trapCoord += movementDir * platformSpeed * delta;
+		trapCoord += movementDir * platformSpeed * Time.deltaTime;
 
 		// Overshoot is reflected back. For example, endValue 2.0 and trapCoord 2.1 give 1.9 and
 		// reverse direction.

@@ -20,9 +20,8 @@ public class StackedCheese : TTAttachableObject {
 	}
 
 	void Update() {
-		float deltaTime = Time.deltaTime;
 		if (reEnableCountDown > 0.0f) {
-			reEnableCountDown -= deltaTime;
+			reEnableCountDown -= Time.deltaTime;
 		}
 	}
 
