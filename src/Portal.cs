@@ -140,8 +140,7 @@ public class Portal : TTAttachableObject
 		base.Prepare();
 
 		// Set up portal properties
-		PortalType type = GetPortalConfig().portalType;
-		AdjustAppearanceForPortalType(type);
+		AdjustAppearanceForPortalType(GetPortalConfig().portalType);
     }
 
 	public override TTObject FinalizeLoadingWithLevelObjectsDictionary( IDictionary levelObjectsDictionary )
