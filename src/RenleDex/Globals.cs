@@ -308,8 +308,7 @@ namespace RenleDex
 			}
 			else
 			{
-				float newt = 1 - 0.5f * Mathf.Pow(2 - t, period);
-				return newt;
+				return 1 - 0.5f * Mathf.Pow(2 - t, period);
 			}
 		}
 	}
