@@ -140,7 +140,7 @@ public class PlatformRenderer : MonoBehaviour {
                 lightBevel.transform.parent = parentContainer.transform;
                 // The bevel strip is offset by half its texture height, at 100 pixels per unit, so
                 // its edge sits on the outline.
-                float locZ = -(mat.mainTexture.height / 100.0f) * 0.5f;
+                float locZ = -(mat.mainTexture.height / Constants.PixelsPerUnit) * 0.5f;
                 lightBevel.transform.localPosition = new Vector3(0f, locZ, 0f);
                 parentContainer.transform.parent = bevelEmbossParent.transform;
 

@@ -108,8 +108,8 @@ namespace RenleDex {
             }
 
             var mesh = ret.AddComponent<MeshFilter>().mesh;
-            float wid = tex.width / 100f;
-            float hei = tex.height / 100f;
+            float wid = tex.width / Constants.PixelsPerUnit;
+            float hei = tex.height / Constants.PixelsPerUnit;
             float meshW = (size.x < 0) ? wid : size.x;
             float meshH = (size.y < 0) ? hei : size.y;
             // yBiteFromBottom raises the bottom edge and the bottom UV by the same fraction. A
