@@ -140,8 +140,8 @@ public class PlatformRenderer : MonoBehaviour {
                 lightBevel.transform.parent = parentContainer.transform;
                 // The bevel strip is offset by half its texture height, at 100 pixels per unit, so
                 // its edge sits on the outline.
-                float locZ = -(mat.mainTexture.height / Constants.PixelsPerUnit) * 0.5f;
-                lightBevel.transform.localPosition = new Vector3(0f, locZ, 0f);
+                float locY = -(mat.mainTexture.height / Constants.PixelsPerUnit) * 0.5f;
+                lightBevel.transform.localPosition = new Vector3(0f, locY, 0f);
                 parentContainer.transform.parent = bevelEmbossParent.transform;
 
                 parentContainer.transform.localPosition = (curPiece.start + curPiece.end)/2f;
