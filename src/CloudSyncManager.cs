@@ -19,9 +19,7 @@ public class CloudSyncManager
     /// </summary>
     private bool LegacyDataHandledLocally {
         get {
-            var result = LocalSaveManager.GetBool(GDConstants.kDidHandleLegacyCloudData, false);
-
-            return result;
+            return LocalSaveManager.GetBool(GDConstants.kDidHandleLegacyCloudData, false);
         }
         set {
             LocalSaveManager.SetBool(GDConstants.kDidHandleLegacyCloudData, value);

@@ -371,9 +371,7 @@ public class TTDataCenter : MonoBehaviour
     {
         var unlockDisplayedSetsDict = LocalSaveManager.GetDictionary(GDConstants.kUnlockDisplayedSetsKey);
 
-        bool isUnlockDisplayed = Utils.GetBoolFromDict(unlockDisplayedSetsDict, TTSetLevelData.GetSetKeyForSetIndex(forSet.setIndex));
-
-        return isUnlockDisplayed;
+        return Utils.GetBoolFromDict(unlockDisplayedSetsDict, TTSetLevelData.GetSetKeyForSetIndex(forSet.setIndex));
     }
 
     #endregion
