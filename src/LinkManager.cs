@@ -186,9 +186,7 @@ public class LinkManager : MonoBehaviour
         // for now, we will only show the pop up if there is lots of time between last pop up.
         if (!_neverRateUsShowAgain && _numLevelCompletesBeforeNextPopUp <= 0)
         {
-            DateTime utcNow = DateTime.UtcNow;
-
-            if ((utcNow - lastRateUsPromptDate).TotalHours > 24)
+            if ((DateTime.UtcNow - lastRateUsPromptDate).TotalHours > 24)
             {
                 ForceShowRateUsPopUp();
             }
@@ -246,8 +244,7 @@ public class LinkManager : MonoBehaviour
 	
     public void OpenTshirtLink()
     {
-        string url = "https://www.amazon.com/s/ref=w_bl_sl_s_ap_web_7141123011?ie=UTF8&node=7141123011&field-brandtextbin=Ixtefen+Games";
-        Application.OpenURL(url);
+        Application.OpenURL("https://www.amazon.com/s/ref=w_bl_sl_s_ap_web_7141123011?ie=UTF8&node=7141123011&field-brandtextbin=Ixtefen+Games");
     }
 
     public bool HasValidTshirtLink()

@@ -42,8 +42,7 @@ public static class LocalSaveManager
     {
         VerifyKey(key);
 
-        int valInt = val ? 1 : 0;
-        PlayerPrefs.SetInt(key, valInt);
+        PlayerPrefs.SetInt(key, val ? 1 : 0);
     }
 
     public static bool GetBool(string key, bool defaultValue = false)

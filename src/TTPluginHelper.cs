@@ -76,8 +76,7 @@ public class TTPluginHelper : MonoBehaviour
         AndroidJavaClass playerClass = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
         AndroidJavaObject activity = playerClass.GetStatic<AndroidJavaObject> ("currentActivity");
         AndroidJavaClass pluginClass = new AndroidJavaClass ("dalvelor.com.ttunityplugin.TTPluginClass");
-        string legacyPlist = pluginClass.CallStatic<string> ("GetLegacyPlist", new object[]{activity});
-		return legacyPlist;
+		return pluginClass.CallStatic<string> ("GetLegacyPlist", new object[]{activity});
 	}
 
     public void SendEmail(string subject, string body)
@@ -85,7 +84,7 @@ public class TTPluginHelper : MonoBehaviour
         AndroidJavaClass playerClass = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
         AndroidJavaObject activity = playerClass.GetStatic<AndroidJavaObject> ("currentActivity");
         AndroidJavaClass pluginClass = new AndroidJavaClass ("dalvelor.com.ttunityplugin.TTPluginClass");
-        bool success = pluginClass.CallStatic<bool> ("sendEmail", new object[]{activity, "support@games.example", subject, body});
+        pluginClass.CallStatic<bool> ("sendEmail", new object[]{activity, "support@games.example", subject, body});
     }
 
 	public bool ShowAlert(string title, string message, string accept, string neutral, string reject, Action<UserPromptResponse> callback) 
