@@ -142,7 +142,7 @@ public class TTDataCenter : MonoBehaviour
     void Init()
     {
         gameData = new TTGameData();
-        var initializeFirstRun = LocalSaveManager.GetBool(GDConstants.kDataCenterDidInitializeFirstRunKey);
+        var didInitializeFirstRun = LocalSaveManager.GetBool(GDConstants.kDataCenterDidInitializeFirstRunKey);
 
         bool didHandleLegacyDataBefore = false;
         try
@@ -206,7 +206,7 @@ public class TTDataCenter : MonoBehaviour
 
             LocalSaveManager.Sync();
         }
-        else if (!initializeFirstRun)
+        else if (!didInitializeFirstRun)
         {
             Debug.Log(">>> Initializing");
 
