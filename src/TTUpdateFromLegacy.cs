@@ -304,9 +304,9 @@ public class TTUpdateFromLegacy
                 // not process it. If the text has no "<!", IndexOf returns -1 and the next IndexOf
                 // throws. That throw falls through to the unmodified load below.
                 var startIndex = plistString.IndexOf("<!", StringComparison.InvariantCultureIgnoreCase);
-                var fromFirstToEnd = plistString.IndexOf('>', startIndex);
+                var endIndex = plistString.IndexOf('>', startIndex);
 
-                var xmlWithRemovedLine = plistString.Remove(startIndex, fromFirstToEnd - startIndex + 1);
+                var xmlWithRemovedLine = plistString.Remove(startIndex, endIndex - startIndex + 1);
 
                 document.LoadXml(xmlWithRemovedLine);
             }
