@@ -118,24 +118,24 @@ public class TTPluginHelper : MonoBehaviour
         if (userPromptResponse != null) 
         {
         	// Any response other than accept or reject maps to Neutral.
-        	UserPromptResponse buttonIndex = UserPromptResponse.Neutral;
+        	UserPromptResponse promptResponse = UserPromptResponse.Neutral;
 	        if (response == "accept") 
 	        {
-				buttonIndex = UserPromptResponse.Accept;
+				promptResponse = UserPromptResponse.Accept;
 	        } 
 	        else if (response == "reject") 
 	        {
-				buttonIndex = UserPromptResponse.Reject;
+				promptResponse = UserPromptResponse.Reject;
 	        }
 	        else if (response == "neutral") 
 	        {
-				buttonIndex = UserPromptResponse.Neutral;
+				promptResponse = UserPromptResponse.Neutral;
 	        }
 	        // Cleared before use so each alert answers only once and an alert shown from the
 	        // callback keeps its own.
 	        Action<UserPromptResponse> callback = userPromptResponse;
 	        userPromptResponse = null;
-	        callback(buttonIndex);
+	        callback(promptResponse);
         }
     }
 
