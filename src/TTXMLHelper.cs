@@ -96,10 +96,10 @@ public static class TTXMLHelper
         // dereferences the node.
         var rootNode = doc["root"];
 
-        var obj = ObjectFromNode(rootNode);
-        if (obj is Dictionary<string, object>)
+        var rootObject = ObjectFromNode(rootNode);
+        if (rootObject is Dictionary<string, object>)
         {
-            return (Dictionary<string, object>)obj;
+            return (Dictionary<string, object>)rootObject;
         }
         return new Dictionary<string, object>();
     }
