@@ -62,7 +62,7 @@ public static class TTXMLHelper
             }
             else if (dict[key] is string)
             {
-                newNode.InnerText = ((string)dict[key]).ToString();
+                newNode.InnerText = (string)dict[key];
                 hasContent = true;
             }
             else
