@@ -3,7 +3,7 @@ using UnityEngine;
 using RenleDex.Levels;
 
 /// <summary>
-/// On Android these cloud calls are stubs: getters return null or false, and setters do nothing.
+/// On Android these cloud calls are empty: getters return null or false, and setters do nothing.
 /// </summary>
 public class TTCloudPluginHelper : MonoBehaviour
 {
