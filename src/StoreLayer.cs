@@ -162,19 +162,15 @@ public class StoreLayer : TransitionableLayer
 	{
 		if (this.loadingFailed)
 		{
-			StoreItem[] array = this.storeItems;
-			for (int i = 0; i < array.Length; i++)
+			foreach (StoreItem storeItem in this.storeItems)
 			{
-				StoreItem storeItem = array [i];
 				storeItem.LoadingFailed ();
 			}
 			return;
 		}
-		StoreItem[] array2 = this.storeItems;
-		for (int j = 0; j < array2.Length; j++)
+		foreach (StoreItem storeItem in this.storeItems)
 		{
-			StoreItem storeItem2 = array2 [j];
-			storeItem2.UpdateButtonStatus ();
+			storeItem.UpdateButtonStatus ();
 		}
 	}
 
@@ -226,10 +222,8 @@ public class StoreLayer : TransitionableLayer
 
 	public void LoadingStarted ()
 	{
-		StoreItem[] array = this.storeItems;
-		for (int i = 0; i < array.Length; i++)
+		foreach (StoreItem storeItem in this.storeItems)
 		{
-			StoreItem storeItem = array [i];
 			storeItem.LoadingStarted ();
 		}
 	}
