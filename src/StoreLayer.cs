@@ -135,27 +135,27 @@ public class StoreLayer : TransitionableLayer
 
 	private void UpdateNumHelmetsLabel ()
 	{
-		string str;
-		string text;
+		string countString;
+		string labelText;
 		if (UIController.shared.dataCenter.infiniteHelmets)
 		{
-			str = "∞";
-			text = string.Format (SL.STORE_YOU_HAVE_MULTIPLE, Utils.WrapInTTYellowColorTag (str));
+			countString = "∞";
+			labelText = string.Format (SL.STORE_YOU_HAVE_MULTIPLE, Utils.WrapInTTYellowColorTag (countString));
 		}
 		else
 		{
-			int num = UIController.shared.dataCenter.numHelmets;
-			str = num.ToString ();
-			if (num == 1)
+			int numHelmets = UIController.shared.dataCenter.numHelmets;
+			countString = numHelmets.ToString ();
+			if (numHelmets == 1)
 			{
-				text = string.Format (SL.STORE_YOU_HAVE_SINGLE, Utils.WrapInTTYellowColorTag (str));
+				labelText = string.Format (SL.STORE_YOU_HAVE_SINGLE, Utils.WrapInTTYellowColorTag (countString));
 			}
 			else
 			{
-				text = string.Format (SL.STORE_YOU_HAVE_MULTIPLE, Utils.WrapInTTYellowColorTag (str));
+				labelText = string.Format (SL.STORE_YOU_HAVE_MULTIPLE, Utils.WrapInTTYellowColorTag (countString));
 			}
 		}
-		numHelmetsLabel.text = text;
+		numHelmetsLabel.text = labelText;
 	}
 
 	private void UpdatePriceLabelData ()
