@@ -3,7 +3,7 @@ using UnityEngine;
 public class ShareButton : MonoBehaviour
 {
     /// <summary>
-    /// Not called from this class. Keep the name if it is wired to the button by name.
+    /// Not called from this class; the button calls it by name.
     /// </summary>
     void ShareButtonPressed()
     {
