@@ -178,10 +178,8 @@ public class StoreLayer : TransitionableLayer
 	{
 		bool infiniteHelmets = UIController.shared.dataCenter.infiniteHelmets;
 		bool noAds = UIController.shared.dataCenter.noAds;
-		StoreItem[] array = this.storeItems;
-		for (int i = 0; i < array.Length; i++)
+		foreach (StoreItem storeItem in this.storeItems)
 		{
-			StoreItem storeItem = array [i];
 			IAPItem iapItem = storeItem.iapItem;
 			if (iapItem != null)
 			{
