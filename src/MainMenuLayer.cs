@@ -240,7 +240,7 @@ public class MainMenuLayer : TransitionableLayer
 	{
 		if (storeLayer == null)
 		{
-			storeLayer = (Instantiate(storeLayerPrefab) as GameObject).GetComponent<StoreLayer>();
+			storeLayer = Instantiate(storeLayerPrefab).GetComponent<StoreLayer>();
 			storeLayer.gameObject.SetActive(false);
 		}
 
