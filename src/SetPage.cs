@@ -115,8 +115,7 @@ public class SetPage : TTPage
         }
 
         lockSprite = GameObject.Instantiate(lockPrefab);
-        SetLock sl = lockSprite.GetComponent<SetLock>();
-        TextMeshPro label = sl.requiredCheeseLabel;
+        TextMeshPro label = lockSprite.GetComponent<SetLock>().requiredCheeseLabel;
         // Parenting to the floor sprite makes the local position below relative to the floor.
         lockSprite.transform.parent = floorSprite.gameObject.transform;
         lockSprite.transform.localPosition = new Vector3(0.0f, 2.95f, -0.1f);
