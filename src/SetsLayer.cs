@@ -317,16 +317,16 @@ public class SetsLayer : TTPagerControlDelegate {
     void Update() {
 
         float dt = Time.deltaTime;
-        // This holds the full screen width despite its name, so the * 0.5 below gives the half
-        // width. A cloud that drifts fully past the left edge reappears just past the right edge.
-        float halfScreenWidth = Device.orthoScreenWidth;
+        // The * 0.5 below gives the half width. A cloud that drifts fully past the left edge
+        // reappears just past the right edge.
+        float screenWidth = Device.orthoScreenWidth;
 
         int numClouds = clouds.Length;
         for (int i = 0; i < numClouds; i++) {
             Vector3 pos = clouds[i].transform.localPosition;
             pos.x -= cloudSpeeds[i] * dt;
-            if (pos.x + cloudSpriteRenderers[i].bounds.size.x * 0.5f < -halfScreenWidth * 0.5f) {
-                pos.x = halfScreenWidth * 0.5f + cloudSpriteRenderers[i].bounds.size.x * 0.5f;
+            if (pos.x + cloudSpriteRenderers[i].bounds.size.x * 0.5f < -screenWidth * 0.5f) {
+                pos.x = screenWidth * 0.5f + cloudSpriteRenderers[i].bounds.size.x * 0.5f;
             }
 
             clouds[i].transform.localPosition = pos;
