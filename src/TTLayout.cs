@@ -67,23 +67,23 @@ public class TTLayout: MonoBehaviour {
 			return Vector3.zero;
 		}
 
-		var computedPos = Device.orthoScreenSize;
+		var screenSize = Device.orthoScreenSize;
 		var size = r.bounds.size;
 		var currPos = transform.position;
 		if (referenceBorder == TTDirection.TTRightUp) {
-			currPos.x = computedPos.x * 0.5f - Mathf.Max(minRightPadding, paddingX) - size.x * 0.5f;
-			currPos.y = computedPos.y * 0.5f - paddingY - size.y * 0.5f;
+			currPos.x = screenSize.x * 0.5f - Mathf.Max(minRightPadding, paddingX) - size.x * 0.5f;
+			currPos.y = screenSize.y * 0.5f - paddingY - size.y * 0.5f;
 		} else if (referenceBorder == TTDirection.TTRightDown) {
-			currPos.x = computedPos.x * 0.5f - Mathf.Max(minRightPadding, paddingX) - size.x * 0.5f;
-			currPos.y = -computedPos.y * 0.5f + Mathf.Max(minBottomPadding, paddingY) + size.y * 0.5f;
+			currPos.x = screenSize.x * 0.5f - Mathf.Max(minRightPadding, paddingX) - size.x * 0.5f;
+			currPos.y = -screenSize.y * 0.5f + Mathf.Max(minBottomPadding, paddingY) + size.y * 0.5f;
 		} else if (referenceBorder == TTDirection.TTLeftDown) {
-			currPos.x = -computedPos.x * 0.5f + Mathf.Max(minLeftPadding, paddingX) + size.x * 0.5f;
-			currPos.y = -computedPos.y * 0.5f + Mathf.Max(minBottomPadding, paddingY) + size.y * 0.5f;
+			currPos.x = -screenSize.x * 0.5f + Mathf.Max(minLeftPadding, paddingX) + size.x * 0.5f;
+			currPos.y = -screenSize.y * 0.5f + Mathf.Max(minBottomPadding, paddingY) + size.y * 0.5f;
 		} else if (referenceBorder == TTDirection.TTDown) {
-			currPos.y = -computedPos.y * 0.5f + Mathf.Max(minBottomPadding, paddingY) + size.y * 0.5f;
+			currPos.y = -screenSize.y * 0.5f + Mathf.Max(minBottomPadding, paddingY) + size.y * 0.5f;
 		} else if (referenceBorder == TTDirection.TTLeftUp) {
-			currPos.x = -computedPos.x * 0.5f + Mathf.Max(minLeftPadding, paddingX) + size.x * 0.5f;
-			currPos.y = computedPos.y * 0.5f - paddingY - size.y * 0.5f;
+			currPos.x = -screenSize.x * 0.5f + Mathf.Max(minLeftPadding, paddingX) + size.x * 0.5f;
+			currPos.y = screenSize.y * 0.5f - paddingY - size.y * 0.5f;
 		}
 		return currPos;
 	}
