@@ -411,9 +411,9 @@ public class LevelsLayer : TransitionableLayer
                 // Layout example: i = 13 gives page 1, slot 3, row 0, column 3. pageNum itself is
                 // not used in placement.
                 int pageNum = i / numPerPage;
-                int pageIndex = i % numPerPage;
-                int rowNum = pageIndex / perRow;
-                int numInRow = pageIndex % perRow;
+                int slotIndex = i % numPerPage;
+                int rowNum = slotIndex / perRow;
+                int numInRow = slotIndex % perRow;
 
                 levelDoor.transform.localPosition = basePos + new Vector3( xDiff * numInRow,
                                                                            yDiff * rowNum );
@@ -433,9 +433,9 @@ public class LevelsLayer : TransitionableLayer
 
         if ( Device.IsIPhoneX() )
         {
-            Vector3 pagerTransform = pagerControl.pager.transform.localPosition;
-            pagerTransform.y = -2.7f;
-            pagerControl.pager.transform.localPosition = pagerTransform;
+            Vector3 pagerPos = pagerControl.pager.transform.localPosition;
+            pagerPos.y = -2.7f;
+            pagerControl.pager.transform.localPosition = pagerPos;
         }
     }
 
