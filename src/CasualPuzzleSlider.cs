@@ -87,11 +87,11 @@ public class CasualPuzzleSlider : MonoBehaviour
 
             // The shadow fades out during the first half-turn and back in during the second,
             // hiding it while the handle flips.
-            Tween showShadow1 = knobHandleShadow.DOFade(0f, halfAnimTime);
-            Tween showShadow2 = knobHandleShadow.DOFade(1f, halfAnimTime);
+            Tween fadeOutShadow = knobHandleShadow.DOFade(0f, halfAnimTime);
+            Tween fadeInShadow = knobHandleShadow.DOFade(1f, halfAnimTime);
             Sequence showShadowSeq = DOTween.Sequence();
-            showShadowSeq.Append(showShadow1);
-            showShadowSeq.Append(showShadow2);
+            showShadowSeq.Append(fadeOutShadow);
+            showShadowSeq.Append(fadeInShadow);
             showShadowSeq.SetEase(Ease.Linear);
             sliderTweens.Add(showShadowSeq);
         }
@@ -125,11 +125,11 @@ public class CasualPuzzleSlider : MonoBehaviour
             rotSeq.SetEase(Ease.Linear);
             sliderTweens.Add(rotSeq);
             
-            Tween showShadow1 = knobHandleShadow.DOFade(0f, halfAnimTime);
-            Tween showShadow2 = knobHandleShadow.DOFade(1f, halfAnimTime);
+            Tween fadeOutShadow = knobHandleShadow.DOFade(0f, halfAnimTime);
+            Tween fadeInShadow = knobHandleShadow.DOFade(1f, halfAnimTime);
             Sequence showShadowSeq = DOTween.Sequence();
-            showShadowSeq.Append(showShadow1);
-            showShadowSeq.Append(showShadow2);
+            showShadowSeq.Append(fadeOutShadow);
+            showShadowSeq.Append(fadeInShadow);
             showShadowSeq.SetEase(Ease.Linear);
             sliderTweens.Add(showShadowSeq);
         }
