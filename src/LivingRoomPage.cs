@@ -14,10 +14,10 @@ public class LivingRoomPage : SetPage
         Sequence mySequence = DOTween.Sequence();
 
         Vector3 catPos = catSprite.transform.localPosition;
-        Vector3 speedUp = catPos;
-        speedUp.y += .08f;
+        Vector3 catUpPos = catPos;
+        catUpPos.y += .08f;
 
-        Tweener action1 = catSprite.transform.DOLocalMove(speedUp,  0.66f, false).SetEase(CustomEase.CCEaseInOut).SetDelay(0.66f);
+        Tweener action1 = catSprite.transform.DOLocalMove(catUpPos,  0.66f, false).SetEase(CustomEase.CCEaseInOut).SetDelay(0.66f);
         action1.easePeriod = 2.0f;
         mySequence.Append(action1);
 
