@@ -43,11 +43,11 @@ public class TransitionScene : MonoBehaviour
         StartCoroutine(LoadSceneAsync(sceneToSwitchTo));
 	}
 
-    private void SceneManager_sceneLoaded(Scene arg0, LoadSceneMode arg1)
+    private void SceneManager_sceneLoaded(Scene scene, LoadSceneMode mode)
     {
         // Other scenes loading are ignored. The handler unsubscribes once the target scene
         // arrives.
-        if(arg0.buildIndex == sceneToSwitchTo){
+        if(scene.buildIndex == sceneToSwitchTo){
             newSceneCompletelyReady = true;
             SceneManager.sceneLoaded -= SceneManager_sceneLoaded;
         }
