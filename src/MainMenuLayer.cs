@@ -87,12 +87,12 @@ public class MainMenuLayer : TransitionableLayer
 		lampSeq.SetLoops(-1, LoopType.Restart);
 		var eulerUp = new Vector3(0, 0, 1);
 		var eulerDown = new Vector3(0,0,-2);
-		var tempTween1 = lampAnchor.transform.DOLocalRotate(eulerUp, 1.0f).SetEase(CustomEase.CCEaseInOut);
-		tempTween1.easePeriod = 1.5f;
-		var tempTween2 = lampAnchor.transform.DOLocalRotate(eulerDown, 1.0f).SetEase(CustomEase.CCEaseInOut);
-		tempTween2.easePeriod = 1.5f;
-		lampSeq.Append(tempTween1);
-		lampSeq.Append(tempTween2);
+		var swingUp = lampAnchor.transform.DOLocalRotate(eulerUp, 1.0f).SetEase(CustomEase.CCEaseInOut);
+		swingUp.easePeriod = 1.5f;
+		var swingDown = lampAnchor.transform.DOLocalRotate(eulerDown, 1.0f).SetEase(CustomEase.CCEaseInOut);
+		swingDown.easePeriod = 1.5f;
+		lampSeq.Append(swingUp);
+		lampSeq.Append(swingDown);
 		lampSeq.Play();
 		
 		if (Device.HD_MODE)
@@ -186,8 +186,8 @@ public class MainMenuLayer : TransitionableLayer
 		
 		// Collected and total cheeses are summed over whichever seasonal sets exist; with none,
 		// the label reads 0/0.
-		foreach (var tempSet in specialSets) {
-			var info = UIController.shared.dataCenter.gameData.CheeseInfoForCasualPlusPuzzleMode(tempSet);
+		foreach (var specialSet in specialSets) {
+			var info = UIController.shared.dataCenter.gameData.CheeseInfoForCasualPlusPuzzleMode(specialSet);
 			collected = collected + info.obtainedCheeses;
 			total = total + info.totalCheeses;
 		}
