@@ -33,9 +33,9 @@ public class CasualPuzzleSlider : MonoBehaviour
         // the labels keep their prefab scale.
         if (float.TryParse(scaleString, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out scale) && scale > 0)
         {
-            Vector3 tempVector = new Vector3(scale, scale, 1);
-            casualLabel.transform.localScale = tempVector;
-            puzzleLabel.transform.localScale = tempVector;
+            Vector3 labelScale = new Vector3(scale, scale, 1);
+            casualLabel.transform.localScale = labelScale;
+            puzzleLabel.transform.localScale = labelScale;
         }
     }
 
