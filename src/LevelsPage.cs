@@ -10,15 +10,15 @@ public class LevelsPage : TTPage
 
     public static LevelsPage LevelsPageObject()
     {
-        GameObject temp = new GameObject();
+        GameObject pageObject = new GameObject();
 
         // In HD mode the whole page is scaled up, so door positions stay in page-local units.
         if ( Device.HD_MODE )
         {
-            temp.transform.localScale = new Vector3( Constants.iPadScaleMultiplier, Constants.iPadScaleMultiplier, 1f );
+            pageObject.transform.localScale = new Vector3( Constants.iPadScaleMultiplier, Constants.iPadScaleMultiplier, 1f );
         }
 
-        return temp.AddComponent<LevelsPage>();
+        return pageObject.AddComponent<LevelsPage>();
     }
 
     public override int pageIndex
